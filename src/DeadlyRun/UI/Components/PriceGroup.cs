@@ -1,0 +1,30 @@
+using DeadlyRun.Game.Players.Wallet;
+using JetBrains.Annotations;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DeadlyRun.UI.Components
+{
+    public class PriceGroup : MonoBehaviour
+    {
+        [SerializeField, EditorAssigned]
+        private Image icon;
+
+        [SerializeField, EditorAssigned]        
+        private Text value;
+
+        [SerializeField, EditorAssigned]
+        private Sprite coinsIcon;
+
+        [SerializeField, EditorAssigned]        
+        private Sprite teethIcon;
+
+        public void Init(CurrencyType type, int amount)
+        {
+            // Any currency other than CoinZ shows the teeth icon.
+            icon.sprite = type == CurrencyType.CoinZ ? coinsIcon : teethIcon;
+
+            value.text = amount.ToString();
+        }
+    }
+}

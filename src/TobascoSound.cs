@@ -1,0 +1,44 @@
+using DG.Tweening;
+using JetBrains.Annotations;
+using UnityEngine;
+
+public class TobascoSound : MonoBehaviour
+{
+	[EditorAssigned]
+	[SerializeField] private AudioSource startSound;
+
+	[EditorAssigned]
+	[SerializeField] private AudioSource continuousSound;
+
+	public void PlayStart()
+	{
+		startSound.Play();
+
+		// Fades in after 0.3 s, then fades out from 2.3 s to 2.8 s.
+		var delay = 0.3f;
+		var targetVolume = continuousSound.volume;
+
+		DOVirtual.Float(0, targetVolume,
+						0.2f, value =>
+						{
+							// The check skips a source destroyed while the tween is running.
+							if (continuousSound)
+							{
+								continuousSound.volume = value;
+							}
+						})
+				.SetDelay(delay);
+
+		DOVirtual.Float(targetVolume, 0,
+						0.5f, value =>
+						{
+							if (continuousSound)
+							{
+								continuousSound.volume = value;
+							}
+						})
+				.SetDelay(delay + 2);
+
+		continuousSound.PlayDelayed(delay);
+	}
+}
