@@ -54,6 +54,12 @@ namespace DeadlyRun.Tools {
         }
 
         #endregion
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action) {
+            foreach (var item in source) {
+                action(item);
+            }
+        }
+
         public static T RandomElement<T>(this T[] array) {
             // The integer Range excludes its maximum, so the index is 0..Length-1. An empty array
             // throws.

@@ -1,0 +1,10 @@
+namespace DeadlyRun.Analytics
+{
+    public enum RaceType
+    {
+        Tutorial,
+        Multi,
+        Arena,
+        Friends
+    }
+}

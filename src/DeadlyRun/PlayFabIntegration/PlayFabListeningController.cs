@@ -1,0 +1,18 @@
+using DeadlyRun.Utils;
+
+namespace DeadlyRun.PlayFabIntegration
+{
+    /// <summary>
+    /// Says whether the back end's events are listened to. A soft reset turns Listen off; the controller of the
+    /// reloaded scene turns it on again.
+    /// </summary>
+    public class PlayFabListeningController : GameGlobalMonoBehaviour<PlayFabListeningController>
+    {
+        public static bool Listen { get; set; }
+
+        protected override void Init()
+        {
+            Listen = true;
+        }
+    }
+}
