@@ -3,10 +3,10 @@ using UnityEngine;
 
 public static class Extensions
 {
-    /// <summary>True when the squared distance between the points is below sqrMagnitudePrecision.</summary>
-    public static bool AlmostEquals(this Vector3 target, Vector3 second, float sqrMagnitudePrecision)
+    /// <summary>True when the points lie closer than the given distance.</summary>
+    public static bool AlmostEquals(this Vector3 target, Vector3 second, float precision)
     {
-        return (target - second).sqrMagnitude < sqrMagnitudePrecision;
+        return (target - second).magnitude < precision;
     }
 
     public static bool AlmostEquals(this float target, float second, float floatDiff)

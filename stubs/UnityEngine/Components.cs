@@ -275,7 +275,7 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;
-            if (className == "java.nio.IntBuffer") buffer = new int[(int)args[0]];
+            if (className == "java.nio.IntBuffer" && args.Length > 0) buffer = new int[(int)args[0]];
         }
 
         public T Call<T>(string methodName, params object[] args) =>

@@ -76,7 +76,12 @@ namespace UnityEngine
             Time.Advance(deltaTime);
             Input.NextFrame();
             foreach (var b in LiveBehaviours().Where(b => !b.started)) { b.started = true; Call(b, "Start"); }
-            foreach (var b in LiveBehaviours()) if (b.isActiveAndEnabled) Call(b, "Update");
+            foreach (var b in LiveBehaviours())
+            {
+                // One woken during this frame's Start calls (e.g. instantiated there) starts before its first Update.
+                if (!b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
+                if (b.isActiveAndEnabled) Call(b, "Update");
+            }
             foreach (var c in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList())
                 if (c && (!(c is Behaviour b) || b.enabled)) c.EngineUpdate();
             foreach (var i in invocations.ToList())
