@@ -32,7 +32,7 @@ namespace DeadlyRun.PlayFabIntegration
         {
             int result = -1;
             
-            int.TryParse(playFabName.Replace("deadlyrun", ""), out result);
+            result = int.TryParse(playFabName.Replace("deadlyrun", ""), out result) ? result : -1;
             if (result == -1)
             {
                 throw new Exception("Invalid username!");

@@ -1,0 +1,16 @@
+namespace DeadlyRun.Game.Items.PlayerItems
+{
+    /// <summary>
+    /// The weapons and items a player can hold; the values index the weapon icon lists.
+    /// </summary>
+    public enum PlayerItemType
+    {
+        None,
+        Missile,
+        Fish,
+        Lego,
+        Tobasco,
+        Disco,
+        ImmortalModfier
+    }
+}

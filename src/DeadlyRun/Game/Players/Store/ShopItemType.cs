@@ -1,0 +1,9 @@
+namespace DeadlyRun.Game.Players.Store
+{
+    public enum ShopItemType
+    {
+        CoinsPackHard,
+        CoinsPackSoft,
+        TicketsPack
+    }
+}
