@@ -25,11 +25,12 @@ public static class Program
         Console.WriteLine($"-- {Time.frameCount} frames run; configs loaded: {AppController.ConfigsLoaded}, soft reset: {AppController.SoftResetExecuted} --");
     }
 
-    /// <summary>Scene 0: the app controller, the log viewer, the store, the camera and the start-up windows.</summary>
+    /// <summary>Scene 0: the app controller, the back-end session, the log viewer, the store, the camera and the start-up windows.</summary>
     private static void BuildStartScene()
     {
         new GameObject("AppController").AddComponent<AppController>();
         new GameObject("PlayFabListeningController").AddComponent<PlayFabListeningController>();
+        new GameObject("PlayFabManager").AddComponent<PlayFabManager>();
         new GameObject("MixerSettings").AddComponent<MixerSettings>();
         new GameObject("Store").AddComponent<Store>();
         new GameObject("Reporter", typeof(Reporter), typeof(ReporterGUI));
