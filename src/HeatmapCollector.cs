@@ -53,7 +53,7 @@ public class HeatmapCollector : MonoBehaviour
         {
             { "level", currentSceneName },
         });
-        Analytics.An.Respawn();
+        DeadlyRun.Analytics.An.Respawn();
     }
 
     private void PlayerOnFall(bool isObstacle)
@@ -66,7 +66,7 @@ public class HeatmapCollector : MonoBehaviour
             { "level", currentSceneName },
             { "obstacle", isObstacle },
         });
-        Analytics.An.Fall();
+        DeadlyRun.Analytics.An.Fall();
     }
 
     private void PlayerOnSpeedChanged(Vector3 speed, Vector3 delta)

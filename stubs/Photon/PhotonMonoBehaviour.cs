@@ -3,5 +3,7 @@ namespace Photon
 {
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
+        /// <summary>The PhotonView on the same object.</summary>
+        public PhotonView photonView => GetComponent<PhotonView>();
     }
 }

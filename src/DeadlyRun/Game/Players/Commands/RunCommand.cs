@@ -1,0 +1,9 @@
+namespace DeadlyRun.Game.Players.Commands
+{
+    /// <summary>
+    /// Start running.
+    /// </summary>
+    public class RunCommand : Command
+    {
+    }
+}
