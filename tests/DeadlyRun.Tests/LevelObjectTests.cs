@@ -1,0 +1,169 @@
+using System.Collections.Generic;
+using System.Linq;
+using DeadlyRun.Game.Players;
+using DeadlyRun.Game.Players.Commands;
+using DeadlyRun.Game.Players.States;
+using DeadlyRun.Tools;
+using DeadlyRun.UI.Controls;
+using DeadlyRun.UI.Game;
+using DeadlyRun.UI.Game.Items;
+using UnityAnalyticsHeatmap;
+using UnityEngine;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    public class LevelObjectTests : PlayerTest
+    {
+        private static GameObject Off(string name)
+        {
+            var gameObject = new GameObject(name);
+            gameObject.SetActive(false);
+            return gameObject;
+        }
+
+        private static SpriteRenderer Part(string name, Transform parent)
+        {
+            var part = new GameObject(name).AddComponent<SpriteRenderer>();
+            part.sprite = Sprite.Create(new Texture2D(144, 10), new Rect(0, 0, 144, 10), new Vector2(0.5f, 0.5f));
+            part.transform.SetParent(parent);
+            return part;
+        }
+
+        [Fact]
+        public void A_respwaner_moves_a_touching_player_to_its_portal_or_the_scenes_first_and_logs_when_there_is_none()
+        {
+            Make<GameSceneController>().LoadedLevel = "Level 3";
+            var player = Running();
+            var body = new GameObject("Body", typeof(BoxCollider2D));
+            body.transform.SetParent(player.transform);
+            var respwaner = Make<Respwaner>();
+            void Touch() => respwaner.SendMessage("OnTriggerEnter2D", body.GetComponent<Collider2D>());
+
+            Touch();
+            Assert.Contains(Engine.Logs, log => log.Contains("No RespawnPortal for Respwaner in level Level 3"));
+            Make<RespawnPortal>().transform.position = new Vector3(1f, 2f);
+            Touch();
+            Assert.Equal(new Vector3(1f, 2f), player.transform.position);
+            Assert.Equal(StateType.IdleState, player.CurrentState.StateType);
+            respwaner.Portal = Make<RespawnPortal>();
+            respwaner.Portal.transform.position = new Vector3(5f, 6f);
+            Touch();
+
+            Assert.Equal(new Vector3(5f, 6f), player.transform.position);
+        }
+
+        [Fact]
+        public void A_sliding_obstacle_lays_its_ditch_and_slider_out_for_its_width_and_the_slider_moves_across_and_back()
+        {
+            var ditch = Make<SlidingObstacleDitch>();
+            var left = Part("Left", ditch.transform);
+            var middle = Part("Middle", ditch.transform);
+            var right = Part("Right", ditch.transform);
+            Set(ditch, "leftPart", left);
+            Set(ditch, "middlePart", middle);
+            Set(ditch, "rightPart", right);
+            var slider = Make<MovingItem>();
+            var obstacle = Make<SlidingObstacle>();
+            Set(obstacle, "ditch", ditch);
+            Set(obstacle, "slider", slider);
+            obstacle.Width = 5f;
+            obstacle.Time = 2f;
+
+            Engine.RunFrame();
+            Assert.Equal(-1.06f, left.transform.localPosition.x, 3);
+            Assert.Equal(1.06f, right.transform.localPosition.x, 3);
+            Assert.Equal(1.06f, middle.transform.localScale.x, 3);
+            Assert.Equal(-1.7f, slider.transform.localPosition.x, 3);
+            Engine.RunSeconds(2f);
+            Assert.Equal(1.7f, slider.transform.localPosition.x, 3);
+            Engine.RunSeconds(2f);
+
+            Assert.Equal(-1.7f, slider.transform.localPosition.x, 3);
+        }
+
+        [Fact]
+        public void A_level_border_is_at_its_world_height()
+        {
+            var border = Make<LevelBorder>();
+            border.transform.SetParent(new GameObject("Level") { transform = { position = new Vector3(0f, 10f) } }.transform);
+            border.transform.localPosition = new Vector3(3f, -2f);
+
+            Assert.Equal(8f, border.Y);
+        }
+
+        [Fact]
+        public void A_player_spawner_spins_until_activated_and_takes_its_place_number_over_rpc()
+        {
+            PlayerSpawner spawner;
+            using (Engine.BuildScene())
+            {
+                spawner = new GameObject("Spawner", typeof(PhotonView)).AddComponent<PlayerSpawner>();
+                spawner.Spinner1 = Off("Spinner1");
+                spawner.Spinner2 = Off("Spinner2");
+                spawner.DirtLarge = Off("DirtLarge");
+                spawner.DirtSmall = new GameObject("DirtSmall");
+            }
+
+            Assert.True(spawner.Spinner1.activeSelf ^ spawner.Spinner2.activeSelf);
+            Assert.False(spawner.IsNumberSetUp);
+            spawner.Activate();
+            spawner.SetNumber(3);
+
+            Assert.True(spawner.IsActivated);
+            Assert.False(spawner.Spinner1.activeSelf || spawner.Spinner2.activeSelf);
+            Assert.True(spawner.DirtLarge.activeSelf);
+            Assert.True(spawner.IsNumberSetUp);
+            Assert.Equal(3, spawner.Place);
+        }
+
+        [Fact]
+        public void The_heatmap_collector_sends_the_local_players_jumps_falls_and_respawns_only()
+        {
+            HeatmapEvent.Sent.Clear();
+            var player = Running(Make<InputHandler>());
+            var remote = Running();
+            player.gameObject.AddComponent<HeatmapCollector>();
+            remote.gameObject.AddComponent<HeatmapCollector>();
+            Engine.RunFrame();
+
+            player.HandleCommand(new JumpBeginCommand());
+            player.Fall(true);
+            player.RespawnTo(new Vector3(4f, 0f));
+            remote.HandleCommand(new JumpBeginCommand());
+            remote.Fall(false);
+
+            Assert.Equal(new[] { "Jump", "Fall", "Fall", "Respawning", "Respawned", "Respawn" }, HeatmapEvent.Sent.Select(e => e.Name));
+            Assert.Equal(true, HeatmapEvent.Sent[1].Options["obstacle"]);
+            Assert.Equal(new Vector3(4f, 0f), HeatmapEvent.Sent[4].Position);
+        }
+
+        [Fact]
+        public void The_fall_and_eat_animations_play_the_players_sounds()
+        {
+            var clip = AudioClip.Create("Clip", 100, 1, 100, false);
+            var root = new GameObject("Player", typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(PlayerSounds));
+            var sounds = root.GetComponent<PlayerSounds>();
+            Set(sounds, "fallClips", new List<AudioClip> { clip });
+            Set(sounds, "eatClips", new List<AudioClip> { clip });
+            var animator = new GameObject("Model").AddComponent<Animator>();
+            animator.transform.SetParent(root.transform);
+            animator.AddState("Idle");
+            animator.AddState("Fall", new PlayerFallState());
+            animator.AddState("Eat", new PlayerEatState());
+            animator.AddTransition(null, "Fall", "Fall");
+            animator.AddTransition(null, "Eat", "Eat");
+            var player = root.AddComponent<PlayerController>();
+            var sources = root.GetComponents<AudioSource>();
+            Engine.RunFrame();
+
+            player.Fall(false);
+            Engine.RunFrame();
+            Assert.Equal(new[] { clip }, sources[0].oneShots);
+            animator.SetTrigger("Eat");
+            Engine.RunFrame();
+
+            Assert.Equal(new[] { clip }, sources[2].oneShots);
+        }
+    }
+}
