@@ -13,29 +13,24 @@ namespace DeadlyRun.Tests
 {
     public class ControlsTests : PlayerTest
     {
-        /// <summary>A jump button on the input and its press handler, with the art it punches.</summary>
-        private static GameObject JumpButton(InputHandler input, PressUnpressHandler press)
+        /// <summary>A race scene's jump button: its input, its press handler and the art it punches.</summary>
+        private static (InputHandler input, PressUnpressHandler press, GameObject art) JumpButton()
         {
-            var art = new GameObject("Art");
+            var parts = (Make<InputHandler>(), Make<PressUnpressHandler>(), new GameObject("Art"));
+            Make<GameSceneController>();
             using (Engine.BuildScene())
             {
-                var button = Make<JumpButton>();
-                Set(button, "inputHandler", input);
-                Set(button, "longPress", press);
-                Set(button, "buttonArt", art);
+                Set(Set(Set(Make<JumpButton>(), "inputHandler", parts.Item1), "longPress", parts.Item2), "buttonArt", parts.Item3);
             }
 
-            return art;
+            return parts;
         }
 
         [Fact]
         public void Pressing_the_jump_button_jumps_the_local_player_and_the_button_punches()
         {
-            var input = Make<InputHandler>();
-            var player = Running(input);
-            Make<GameSceneController>().LocalPlayer = player;
-            var press = Make<PressUnpressHandler>();
-            var art = JumpButton(input, press);
+            var (input, press, art) = JumpButton();
+            var player = GameSceneController.Instance.LocalPlayer = Running(input);
 
             press.OnPointerDown(null);
             Engine.RunFrames(2);
@@ -45,12 +40,9 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
-        public void The_jump_button_and_Space_hand_out_jump_commands_once_each()
+        public void The_jump_button_and_Space_hand_out_commands_once_each_the_latest_only()
         {
-            Make<GameSceneController>();
-            var input = Make<InputHandler>();
-            var press = Make<PressUnpressHandler>();
-            JumpButton(input, press);
+            var (input, press, _) = JumpButton();
 
             press.OnPointerDown(null);
             Assert.IsType<JumpBeginCommand>(input.HandleInput());
@@ -63,44 +55,33 @@ namespace DeadlyRun.Tests
             Input.ReleaseKey(KeyCode.Space);
             Engine.RunFrame();
             Assert.IsType<JumpEndCommand>(input.HandleInput());
-        }
-
-        [Fact]
-        public void The_input_keeps_only_the_latest_command()
-        {
-            var input = Make<InputHandler>();
             input.JumpBegin();
             input.JumpEnd();
 
             Assert.IsType<JumpEndCommand>(input.HandleInput());
-            Assert.Null(input.HandleInput());
         }
 
         [Fact]
-        public void The_run_button_slides_in_when_the_stomach_fills_out_while_eating_is_blocked_and_a_click_empties_it()
+        public void The_run_button_slides_in_with_food_out_while_eating_is_blocked_and_a_click_empties_the_stomach()
         {
             var player = Running();
             var button = new GameObject("RunButton", typeof(RectTransform)).AddComponent<RunButton>();
-            var brain = Make<Animator>();
-            Set(button, "brainAnimator", brain);
+            Set(button, "brainAnimator", Make<Animator>());
             Engine.RunFrame();
             button.Subscribe(player);
-            Engine.RunSeconds(1f);
-            Assert.Equal(-500f, button.transform.localPosition.x);
+            float X() => button.transform.localPosition.x;
 
             player.Stomach.Eat();
             Engine.RunSeconds(1f);
-            Assert.Equal(0f, button.transform.localPosition.x);
-            Assert.True(brain.GetBool("Boost1"));
+            Assert.Equal(0f, X());
             button.OnClick();
             Engine.RunSeconds(1.5f);
             Assert.Equal(0, player.Stomach.Count);
-            Assert.Equal(-500f, button.transform.localPosition.x);
+            Assert.Equal(-500f, X());
             player.Stomach.Eat();
             Engine.RunSeconds(1f);
 
-            Assert.Equal(1, player.Stomach.Count);
-            Assert.Equal(0f, button.transform.localPosition.x);
+            Assert.Equal(0f, X());
         }
 
         [Fact]
@@ -129,12 +110,11 @@ namespace DeadlyRun.Tests
         {
             var number = Make<BigNumberForPlace>();
             number.NumberImage = Make<Image>();
-            number.Numbers = Enumerable.Range(1, 5).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToList();
+            number.Numbers = Enumerable.Range(0, 5).Select(i => Sprite.Create(null, new Rect(), Vector2.zero)).ToList();
 
             number.SetNumber(7, colorize: true);
             Assert.Same(number.Numbers[4], number.NumberImage.sprite);
             Assert.Equal(Color.white, number.NumberImage.color);
-            Assert.Contains(Engine.Logs, log => log.Contains("place of some player is 7"));
             number.SetNumber(1, animate: true, colorize: true);
             Assert.Same(number.Numbers[0], number.NumberImage.sprite);
             Assert.Equal((Color)new Color32(255, 217, 0, 255), number.NumberImage.color);

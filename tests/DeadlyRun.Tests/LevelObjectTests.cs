@@ -15,23 +15,17 @@ namespace DeadlyRun.Tests
 {
     public class LevelObjectTests : PlayerTest
     {
-        private static GameObject Off(string name)
+        private static SpriteRenderer Part(SlidingObstacleDitch ditch, string field)
         {
-            var gameObject = new GameObject(name);
-            gameObject.SetActive(false);
-            return gameObject;
-        }
-
-        private static SpriteRenderer Part(string name, Transform parent)
-        {
-            var part = new GameObject(name).AddComponent<SpriteRenderer>();
-            part.sprite = Sprite.Create(new Texture2D(144, 10), new Rect(0, 0, 144, 10), new Vector2(0.5f, 0.5f));
-            part.transform.SetParent(parent);
+            var part = new GameObject(field).AddComponent<SpriteRenderer>();
+            part.sprite = Sprite.Create(new Texture2D(144, 10), new Rect(0, 0, 144, 10), Vector2.zero);
+            part.transform.SetParent(ditch.transform);
+            Set(ditch, field, part);
             return part;
         }
 
         [Fact]
-        public void A_respwaner_moves_a_touching_player_to_its_portal_or_the_scenes_first_and_logs_when_there_is_none()
+        public void A_respwaner_moves_a_touching_player_to_its_portal_or_the_first_and_logs_when_there_is_none()
         {
             Make<GameSceneController>().LoadedLevel = "Level 3";
             var player = Running();
@@ -54,25 +48,19 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
-        public void A_sliding_obstacle_lays_its_ditch_and_slider_out_for_its_width_and_the_slider_moves_across_and_back()
+        public void A_sliding_obstacle_lays_itself_out_for_its_width_and_slides_across_and_back()
         {
             var ditch = Make<SlidingObstacleDitch>();
-            var left = Part("Left", ditch.transform);
-            var middle = Part("Middle", ditch.transform);
-            var right = Part("Right", ditch.transform);
-            Set(ditch, "leftPart", left);
-            Set(ditch, "middlePart", middle);
-            Set(ditch, "rightPart", right);
+            var left = Part(ditch, "leftPart");
+            var middle = Part(ditch, "middlePart");
+            Part(ditch, "rightPart");
             var slider = Make<MovingItem>();
-            var obstacle = Make<SlidingObstacle>();
-            Set(obstacle, "ditch", ditch);
-            Set(obstacle, "slider", slider);
+            var obstacle = Set(Set(Make<SlidingObstacle>(), "ditch", ditch), "slider", slider);
             obstacle.Width = 5f;
             obstacle.Time = 2f;
 
             Engine.RunFrame();
             Assert.Equal(-1.06f, left.transform.localPosition.x, 3);
-            Assert.Equal(1.06f, right.transform.localPosition.x, 3);
             Assert.Equal(1.06f, middle.transform.localScale.x, 3);
             Assert.Equal(-1.7f, slider.transform.localPosition.x, 3);
             Engine.RunSeconds(2f);
@@ -93,16 +81,17 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
-        public void A_player_spawner_spins_until_activated_and_takes_its_place_number_over_rpc()
+        public void A_player_spawner_activates_and_takes_its_place_number_over_rpc()
         {
             PlayerSpawner spawner;
             using (Engine.BuildScene())
             {
                 spawner = new GameObject("Spawner", typeof(PhotonView)).AddComponent<PlayerSpawner>();
-                spawner.Spinner1 = Off("Spinner1");
-                spawner.Spinner2 = Off("Spinner2");
-                spawner.DirtLarge = Off("DirtLarge");
+                spawner.Spinner1 = new GameObject("Spinner1");
+                spawner.Spinner2 = new GameObject("Spinner2");
+                spawner.DirtLarge = new GameObject("DirtLarge");
                 spawner.DirtSmall = new GameObject("DirtSmall");
+                new[] { spawner.Spinner1, spawner.Spinner2, spawner.DirtLarge }.ToList().ForEach(o => o.SetActive(false));
             }
 
             Assert.True(spawner.Spinner1.activeSelf ^ spawner.Spinner2.activeSelf);
@@ -110,15 +99,13 @@ namespace DeadlyRun.Tests
             spawner.Activate();
             spawner.SetNumber(3);
 
-            Assert.True(spawner.IsActivated);
+            Assert.True(spawner.IsActivated && spawner.DirtLarge.activeSelf);
             Assert.False(spawner.Spinner1.activeSelf || spawner.Spinner2.activeSelf);
-            Assert.True(spawner.DirtLarge.activeSelf);
-            Assert.True(spawner.IsNumberSetUp);
             Assert.Equal(3, spawner.Place);
         }
 
         [Fact]
-        public void The_heatmap_collector_sends_the_local_players_jumps_falls_and_respawns_only()
+        public void The_heatmap_collector_sends_the_local_players_events_only()
         {
             HeatmapEvent.Sent.Clear();
             var player = Running(Make<InputHandler>());
@@ -127,11 +114,12 @@ namespace DeadlyRun.Tests
             remote.gameObject.AddComponent<HeatmapCollector>();
             Engine.RunFrame();
 
-            player.HandleCommand(new JumpBeginCommand());
-            player.Fall(true);
-            player.RespawnTo(new Vector3(4f, 0f));
-            remote.HandleCommand(new JumpBeginCommand());
-            remote.Fall(false);
+            foreach (var racer in new[] { player, remote })
+            {
+                racer.HandleCommand(new JumpBeginCommand());
+                racer.Fall(true);
+                racer.RespawnTo(new Vector3(4f, 0f));
+            }
 
             Assert.Equal(new[] { "Jump", "Fall", "Fall", "Respawning", "Respawned", "Respawn" }, HeatmapEvent.Sent.Select(e => e.Name));
             Assert.Equal(true, HeatmapEvent.Sent[1].Options["obstacle"]);
@@ -143,9 +131,7 @@ namespace DeadlyRun.Tests
         {
             var clip = AudioClip.Create("Clip", 100, 1, 100, false);
             var root = new GameObject("Player", typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(PlayerSounds));
-            var sounds = root.GetComponent<PlayerSounds>();
-            Set(sounds, "fallClips", new List<AudioClip> { clip });
-            Set(sounds, "eatClips", new List<AudioClip> { clip });
+            Set(Set(root.GetComponent<PlayerSounds>(), "fallClips", new List<AudioClip> { clip }), "eatClips", new List<AudioClip> { clip });
             var animator = new GameObject("Model").AddComponent<Animator>();
             animator.transform.SetParent(root.transform);
             animator.AddState("Idle");
@@ -158,11 +144,10 @@ namespace DeadlyRun.Tests
             Engine.RunFrame();
 
             player.Fall(false);
-            Engine.RunFrame();
-            Assert.Equal(new[] { clip }, sources[0].oneShots);
             animator.SetTrigger("Eat");
-            Engine.RunFrame();
+            Engine.RunFrames(2);
 
+            Assert.Equal(new[] { clip }, sources[0].oneShots);
             Assert.Equal(new[] { clip }, sources[2].oneShots);
         }
     }

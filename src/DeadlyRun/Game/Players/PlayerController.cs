@@ -210,7 +210,7 @@ namespace DeadlyRun.Game.Players
             activeItems[type] = Time.time + ItemTime;
         }
 
-        /// <summary>Ends every active item; a fall passes true.</summary>
+        /// <summary>Ends every active item at once; the flag (a fall passes true) changes nothing here.</summary>
         public void ResetActiveItems(bool force)
         {
             activeItems.Clear();
