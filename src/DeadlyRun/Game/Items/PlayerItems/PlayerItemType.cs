@@ -11,6 +11,7 @@ namespace DeadlyRun.Game.Items.PlayerItems
         Lego,
         Tobasco,
         Disco,
+        /// <summary>A short spell in which the player can't be knocked down.</summary>
         ImmortalModfier
     }
 }
