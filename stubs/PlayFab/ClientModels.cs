@@ -100,4 +100,28 @@ namespace PlayFab.ClientModels
         public string UnlockedItemInstanceId;
         public List<ItemInstance> GrantedItems;
     }
+
+    public class CreateSharedGroupRequest { public string SharedGroupId; }
+    public class CreateSharedGroupResult { public string SharedGroupId; }
+    public class AddSharedGroupMembersRequest { public string SharedGroupId; public List<string> PlayFabIds; }
+    public class AddSharedGroupMembersResult { }
+    public class RemoveSharedGroupMembersRequest { public string SharedGroupId; public List<string> PlayFabIds; }
+    public class RemoveSharedGroupMembersResult { }
+    public class GetSharedGroupDataRequest { public string SharedGroupId; public bool GetMembers; }
+
+    public class GetSharedGroupDataResult
+    {
+        public Dictionary<string, SharedGroupDataRecord> Data;
+        public List<string> Members;
+    }
+
+    public class SharedGroupDataRecord
+    {
+        public string Value, LastUpdatedBy;
+        public DateTime LastUpdated;
+    }
+
+    /// <summary>A null value removes its key.</summary>
+    public class UpdateSharedGroupDataRequest { public string SharedGroupId; public Dictionary<string, string> Data; }
+    public class UpdateSharedGroupDataResult { }
 }

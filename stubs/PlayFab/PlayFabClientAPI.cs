@@ -2,6 +2,9 @@
 // at once from its own memory: players by custom id, and each one's user data, inventory and statistics. Every
 // call but the login needs a logged-in player. A purchase receipt the app store issued grants its product as a
 // bundle (item class "Bundle"), once; unlocking a bundle takes it out of the inventory (its contents are none).
+// Shared groups (the friends lobbies): the creator is the first member; any player may add or remove members (the
+// service lets only members add others); anyone may read a group, and only members write its data. For the host,
+// AsPlayer plays another player's client.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +29,13 @@ namespace PlayFab
         }
 
         private static readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
+        private class SharedGroup
+        {
+            public readonly List<string> Members = new List<string>();
+            public readonly Dictionary<string, SharedGroupDataRecord> Data = new Dictionary<string, SharedGroupDataRecord>();
+        }
+
+        private static readonly Dictionary<string, SharedGroup> groups = new Dictionary<string, SharedGroup>();
         private static readonly HashSet<string> usedReceipts = new HashSet<string>();
         private static Player current;
 
@@ -46,6 +56,24 @@ namespace PlayFab
 
             current = player;
             resultCallback?.Invoke(new LoginResult { PlayFabId = player.Id, NewlyCreated = isNew });
+        }
+
+        /// <summary>For the host: makes calls as the player of the given custom id (made on first use), then as the logged-in one.</summary>
+        public static string AsPlayer(string customId, Action<string> calls)
+        {
+            var loggedIn = current;
+            LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = customId, CreateAccount = true }, null, null);
+            var id = current.Id;
+            try
+            {
+                calls(id);
+            }
+            finally
+            {
+                current = loggedIn;
+            }
+
+            return id;
         }
 
         public static void GetPlayerCombinedInfo(GetPlayerCombinedInfoRequest request,
@@ -123,6 +151,81 @@ namespace PlayFab
                 };
             });
         }
+
+        public static void CreateSharedGroup(CreateSharedGroupRequest request, Action<CreateSharedGroupResult> resultCallback,
+            Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p =>
+            {
+                var id = request.SharedGroupId ?? NewId();
+                if (groups.ContainsKey(id))
+                {
+                    throw new InvalidOperationException("Shared group id already in use");
+                }
+
+                groups[id] = new SharedGroup { Members = { p.Id } };
+                return new CreateSharedGroupResult { SharedGroupId = id };
+            });
+        }
+
+        public static void AddSharedGroupMembers(AddSharedGroupMembersRequest request,
+            Action<AddSharedGroupMembersResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p =>
+            {
+                var group = Group(request.SharedGroupId);
+                group.Members.AddRange(request.PlayFabIds.Except(group.Members));
+                return new AddSharedGroupMembersResult();
+            });
+        }
+
+        public static void RemoveSharedGroupMembers(RemoveSharedGroupMembersRequest request,
+            Action<RemoveSharedGroupMembersResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p =>
+            {
+                Group(request.SharedGroupId).Members.RemoveAll(request.PlayFabIds.Contains);
+                return new RemoveSharedGroupMembersResult();
+            });
+        }
+
+        public static void GetSharedGroupData(GetSharedGroupDataRequest request, Action<GetSharedGroupDataResult> resultCallback,
+            Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p =>
+            {
+                var group = Group(request.SharedGroupId);
+                return new GetSharedGroupDataResult
+                {
+                    Data = new Dictionary<string, SharedGroupDataRecord>(group.Data),
+                    Members = request.GetMembers ? group.Members.ToList() : null
+                };
+            });
+        }
+
+        public static void UpdateSharedGroupData(UpdateSharedGroupDataRequest request,
+            Action<UpdateSharedGroupDataResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p =>
+            {
+                var group = Group(request.SharedGroupId);
+                if (!group.Members.Contains(p.Id))
+                {
+                    throw new InvalidOperationException("Not a member of the shared group");
+                }
+
+                foreach (var pair in request.Data)
+                {
+                    if (pair.Value == null) group.Data.Remove(pair.Key);
+                    else group.Data[pair.Key] = new SharedGroupDataRecord { Value = pair.Value, LastUpdatedBy = p.Id, LastUpdated = DateTime.UtcNow };
+                }
+
+                return new UpdateSharedGroupDataResult();
+            });
+        }
+
+        private static SharedGroup Group(string id) =>
+            id != null && groups.TryGetValue(id, out var group) ? group : throw new InvalidOperationException("Shared group not found");
 
         /// <summary>Calls back with the answer for the logged-in player, or with the error that refused it.</summary>
         private static void Answer<T>(Action<T> resultCallback, Action<PlayFabError> errorCallback, Func<Player, T> answer)

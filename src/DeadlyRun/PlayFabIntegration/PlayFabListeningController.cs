@@ -10,6 +10,9 @@ namespace DeadlyRun.PlayFabIntegration
     {
         public static bool Listen { get; set; }
 
+        /// <summary>Whether the back end's events may open pop-ups now; screens that must not be interrupted turn it off.</summary>
+        public bool CanShowPopUps { get; set; } = true;
+
         protected override void Init()
         {
             Listen = true;

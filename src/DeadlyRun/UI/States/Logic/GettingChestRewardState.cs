@@ -17,7 +17,7 @@ namespace DeadlyRun.UI.States.Logic
         /// <summary>
         /// Leaving the state lifts the pop-up block that StartState set.
         /// </summary>
-        public void OnStateExit()
+        public override void OnStateExit()
         {
             GameGlobalMonoBehaviour<PlayFabListeningController>.Instance.CanShowPopUps = true;
         }

@@ -1,0 +1,25 @@
+// Namespaces the windows and UIBuilder import that hold none of this fragment's types: an import of a namespace
+// that doesn't exist is an error, so each is declared here.
+namespace DeadlyRun.Utils.Extensions
+{
+}
+
+namespace DeadlyRun.Core.Social.Facebook
+{
+}
+
+namespace DeadlyRun.UI.Windows.AdCenter
+{
+}
+
+namespace DeadlyRun.UI.Windows.Levels
+{
+}
+
+namespace DeadlyRun.UI.Windows.MainWindow
+{
+}
+
+namespace DeadlyRun.UI.Windows.Store
+{
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Threading.Tasks;
+
+namespace DeadlyRun.PlayFabIntegration.PlayFabMessaging
+{
+    /// <summary>A message the player accepts or turns down, such as an invitation.</summary>
+    public interface IVerifyMessage
+    {
+        event Action OnAccept;
+
+        /// <summary>Raised when the message is turned down or withdrawn.</summary>
+        event Action OnDiscard;
+
+        /// <summary>Turns the message down.</summary>
+        Task Denial();
+    }
+}
