@@ -65,6 +65,9 @@ namespace DeadlyRun {
 
             // Установка объекта - очереди запуска команды.
             ExecutionQueue = new ExecutionQueue(Injector);
+
+            // Ads are made once: their services' callbacks are static, and a soft reset runs Init again.
+            if (AdController.Video == null) new AdController();
         }
     
         /// <summary>
