@@ -51,7 +51,7 @@ public class RewardWindow : DeadlyRun.UI.Window
             // Sets z to zero and keeps x and y.
             _reward.transform.localPosition = new Vector3(basePos.x, basePos.y);
 
-            _reward.Init(reward, active: false);
+            _reward.Init(reward, showBottomText: false);
 
             _reward.transform.DOScale(Vector3.zero, 0.5f).From()
                         .SetDelay(UnityEngine.Random.value/3)

@@ -155,6 +155,7 @@ namespace UnityEngine
     public sealed class AnimationCurve
     {
         public Keyframe[] keys;
+        public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1)

@@ -6,6 +6,7 @@ namespace DeadlyRun.Analytics
     public enum CurrencyItemType
     {
         InApp,
-        Tutorial
+        Tutorial,
+        LevelUp
     }
 }

@@ -10,10 +10,13 @@ using PlayFab.ClientModels;
 namespace DeadlyRun.Core.Players
 {
     /// <summary>
-    /// The player's keys, boosters and clothes (opened, bought, and opened but not yet shown as new).
+    /// The player's keys, boosters, weapons and clothes (opened, bought, and opened but not yet shown as new).
     /// </summary>
     public class PlayerInventory
     {
+        /// <summary>The weapons every player has; the others are unlocked by rewards.</summary>
+        private static readonly PlayerItemType[] StartingWeapons = { PlayerItemType.Missile, PlayerItemType.Fish, PlayerItemType.Lego };
+
         internal PlayerInventory(Dictionary<string, UserDataRecord> data)
         {
             Keys = PlayFabDataTools.GetValue(data, nameof(Keys), 0);
@@ -21,24 +24,36 @@ namespace DeadlyRun.Core.Players
             OpenedClothes = Profile.Read(data, nameof(OpenedClothes), new HashSet<int>());
             PurchasedClothes = Profile.Read(data, nameof(PurchasedClothes), new HashSet<int>());
             NewClothes = Profile.Read(data, nameof(NewClothes), new HashSet<int>());
+            UnlockedWeapons = Profile.Read(data, nameof(UnlockedWeapons), new HashSet<PlayerItemType>());
         }
 
         public int Keys { get; private set; }
         public Chest Chest { get; }
 
-        /// <summary>The weapons the lottery draws from: every weapon.</summary>
+        /// <summary>The weapons the lottery draws from: the starting ones and the unlocked ones, in PlayerItemType's order.</summary>
         public List<PlayerItemType> CurrentlyAvailableWeapons =>
-            Enum.GetValues<PlayerItemType>().Where(t => t != PlayerItemType.None && t != PlayerItemType.ImmortalModfier).ToList();
+            Enum.GetValues<PlayerItemType>().Where(t => StartingWeapons.Contains(t) || UnlockedWeapons.Contains(t)).ToList();
 
         internal HashSet<int> OpenedClothes { get; }
         internal HashSet<int> PurchasedClothes { get; }
         internal HashSet<int> NewClothes { get; }
+        private HashSet<PlayerItemType> UnlockedWeapons { get; }
 
         public void AddKeys(int amount, CurrencyItemType source)
         {
             Keys += amount;
             An.Grant("Key", amount, source);
             Profile.Save(nameof(Keys), Keys);
+        }
+
+        /// <summary>Adds the weapon to the ones the lottery draws from.</summary>
+        public void UnlockWeapon(PlayerItemType weapon, CurrencyItemType source)
+        {
+            if (UnlockedWeapons.Add(weapon))
+            {
+                An.Grant(weapon.ToString(), 1, source);
+                Profile.Save(nameof(UnlockedWeapons), UnlockedWeapons);
+            }
         }
 
         /// <summary>Opens the cloth for buying; a newly opened one is shown as new.</summary>

@@ -128,8 +128,7 @@ namespace DeadlyRun.UI.Components
                     return InvreaseAnimation(delay);
                 case RewardType.UnlockWeapon:
                     var popUp = UIBuilder.CreateWindow<WeaponUnlockPanel>(
-                        unlockWeaponPopUp, "ModalWindows",
-                        isBackButtonBlocking: false, canHaveParent: true);
+                        unlockWeaponPopUp, "ModalWindows");
                 
                     // The result of the pop-up's Init is returned; delay is not used here.
                     return popUp.Init(viewParent);
