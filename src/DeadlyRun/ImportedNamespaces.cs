@@ -1,4 +1,4 @@
-// Namespaces the windows and UIBuilder import that hold none of this fragment's types: an import of a namespace
+// Namespaces the windows, UIBuilder and MatchMaker import that hold none of this fragment's types: an import of a namespace
 // that doesn't exist is an error, so each is declared here.
 namespace DeadlyRun.Utils.Extensions
 {
@@ -21,5 +21,13 @@ namespace DeadlyRun.UI.Windows.MainWindow
 }
 
 namespace DeadlyRun.UI.Windows.Store
+{
+}
+
+namespace DeadlyRun.Core.Levels
+{
+}
+
+namespace DeadlyRun.Game.Controller
 {
 }

@@ -124,4 +124,26 @@ namespace PlayFab.ClientModels
     /// <summary>A null value removes its key.</summary>
     public class UpdateSharedGroupDataRequest { public string SharedGroupId; public Dictionary<string, string> Data; }
     public class UpdateSharedGroupDataResult { }
+
+    public class GetLeaderboardRequest { public string StatisticName; public int StartPosition; public int? MaxResultsCount; }
+    public class GetLeaderboardResult { public List<PlayerLeaderboardEntry> Leaderboard; }
+
+    /// <summary>Centred on the given player, or the logged-in one.</summary>
+    public class GetLeaderboardAroundPlayerRequest { public string PlayFabId, StatisticName; public int? MaxResultsCount; }
+    public class GetLeaderboardAroundPlayerResult { public List<PlayerLeaderboardEntry> Leaderboard; }
+
+    /// <summary>Position counts from 0, the highest value first.</summary>
+    public class PlayerLeaderboardEntry { public string PlayFabId; public int Position, StatValue; }
+
+    public class GetUserDataRequest { public string PlayFabId; }
+    public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; }
+    public class GetAccountInfoRequest { public string PlayFabId; }
+    public class GetAccountInfoResult { public UserAccountInfo AccountInfo; }
+    public class UserAccountInfo { public string PlayFabId; public UserCustomIdInfo CustomIdInfo; }
+    public class UserCustomIdInfo { public string CustomId; }
+    public class GetFriendsListRequest { }
+    public class GetFriendsListResult { public List<FriendInfo> Friends; }
+    public class FriendInfo { public string FriendPlayFabId; }
+    public class AddFriendRequest { public string FriendPlayFabId; }
+    public class AddFriendResult { public bool Created; }
 }

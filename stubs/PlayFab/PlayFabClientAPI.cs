@@ -4,7 +4,9 @@
 // bundle (item class "Bundle"), once; unlocking a bundle takes it out of the inventory (its contents are none).
 // Shared groups (the friends lobbies): the creator is the first member; any player may add or remove members (the
 // service lets only members add others); anyone may read a group, and only members write its data. For the host,
-// AsPlayer plays another player's client.
+// AsPlayer plays another player's client. Leaderboards rank the players who have the statistic, highest first (ties
+// in the order the players were made); a player without it stands last, at 0, on the leaderboard around him. Any
+// player may read another's user data and account (custom id); friends are added one way, as in PlayFab.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +24,8 @@ namespace PlayFab
     {
         private class Player
         {
-            public string Id;
+            public string Id, CustomId;
+            public readonly List<string> Friends = new List<string>();
             public readonly Dictionary<string, UserDataRecord> Data = new Dictionary<string, UserDataRecord>();
             public readonly List<ItemInstance> Inventory = new List<ItemInstance>();
             public readonly Dictionary<string, int> Statistics = new Dictionary<string, int>();
@@ -51,7 +54,7 @@ namespace PlayFab
 
             if (isNew)
             {
-                players[request.CustomId] = player = new Player { Id = NewId() };
+                players[request.CustomId] = player = new Player { Id = NewId(), CustomId = request.CustomId };
             }
 
             current = player;
@@ -74,6 +77,12 @@ namespace PlayFab
             }
 
             return id;
+        }
+
+        /// <summary>Ends the session: calls other than the login fail until the next one.</summary>
+        public static void ForgetAllCredentials()
+        {
+            current = null;
         }
 
         public static void GetPlayerCombinedInfo(GetPlayerCombinedInfoRequest request,
@@ -223,6 +232,83 @@ namespace PlayFab
                 return new UpdateSharedGroupDataResult();
             });
         }
+
+        public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback,
+            Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p => new GetLeaderboardResult
+            {
+                Leaderboard = Ranking(request.StatisticName, null).Skip(request.StartPosition).Take(request.MaxResultsCount ?? 10).ToList()
+            });
+        }
+
+        /// <summary>The window of MaxResultsCount entries centred on the player, moved inside the leaderboard at its ends.</summary>
+        public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request,
+            Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p =>
+            {
+                var player = ById(request.PlayFabId, p);
+                var ranking = Ranking(request.StatisticName, player);
+                var count = request.MaxResultsCount ?? 10;
+                var start = Math.Max(0, Math.Min(ranking.FindIndex(e => e.PlayFabId == player.Id) - count / 2, ranking.Count - count));
+                return new GetLeaderboardAroundPlayerResult { Leaderboard = ranking.Skip(start).Take(count).ToList() };
+            });
+        }
+
+        public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p => new GetUserDataResult { Data = new Dictionary<string, UserDataRecord>(ById(request.PlayFabId, p).Data) });
+        }
+
+        public static void GetAccountInfo(GetAccountInfoRequest request, Action<GetAccountInfoResult> resultCallback,
+            Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p =>
+            {
+                var player = ById(request.PlayFabId, p);
+                return new GetAccountInfoResult
+                {
+                    AccountInfo = new UserAccountInfo { PlayFabId = player.Id, CustomIdInfo = new UserCustomIdInfo { CustomId = player.CustomId } }
+                };
+            });
+        }
+
+        public static void GetFriendsList(GetFriendsListRequest request, Action<GetFriendsListResult> resultCallback,
+            Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p => new GetFriendsListResult
+            {
+                Friends = p.Friends.Select(id => new FriendInfo { FriendPlayFabId = id }).ToList()
+            });
+        }
+
+        public static void AddFriend(AddFriendRequest request, Action<AddFriendResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            Answer(resultCallback, errorCallback, p =>
+            {
+                var friend = ById(request.FriendPlayFabId, null) ?? throw new InvalidOperationException("User not found");
+                if (friend == p || p.Friends.Contains(friend.Id))
+                {
+                    throw new InvalidOperationException("Users are already friends");
+                }
+
+                p.Friends.Add(friend.Id);
+                return new AddFriendResult { Created = true };
+            });
+        }
+
+        private static List<PlayerLeaderboardEntry> Ranking(string statistic, Player around)
+        {
+            var ranked = players.Values.Where(p => p.Statistics.ContainsKey(statistic)).OrderByDescending(p => p.Statistics[statistic]).ToList();
+            if (around != null && !ranked.Contains(around)) ranked.Add(around);
+            return ranked.Select((p, i) => new PlayerLeaderboardEntry { PlayFabId = p.Id, Position = i, StatValue = p.Statistics.GetValueOrDefault(statistic) })
+                .ToList();
+        }
+
+        /// <summary>The player with the id; a null id means the fallback.</summary>
+        private static Player ById(string id, Player fallback) =>
+            id == null ? fallback : players.Values.FirstOrDefault(p => p.Id == id) ?? throw new InvalidOperationException("User not found");
 
         private static SharedGroup Group(string id) =>
             id != null && groups.TryGetValue(id, out var group) ? group : throw new InvalidOperationException("Shared group not found");

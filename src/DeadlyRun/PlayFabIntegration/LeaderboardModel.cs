@@ -130,13 +130,13 @@ namespace DeadlyRun.PlayFabIntegration
         {
             var tcs = new TaskCompletionSource<List<string>>();
 
-            var request = new GetLeaderboardForUsersCharactersRequest
+            var request = new GetLeaderboardAroundPlayerRequest
             {
                 StatisticName = "Experience",
                 MaxResultsCount = 9
             };
-            PlayFabClientAPI.GetLeaderboardForUserCharacters(request,
-                                                            (GetLeaderboardForUsersCharactersResult result) =>
+            PlayFabClientAPI.GetLeaderboardAroundPlayer(request,
+                                                            (GetLeaderboardAroundPlayerResult result) =>
                                                             {
                                                                 // This is set before SetResult so the value is in
                                                                 // place when the awaiting caller resumes.
