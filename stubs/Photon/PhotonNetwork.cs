@@ -64,8 +64,7 @@ public static class PhotonNetwork
         return insideLobby && Answer(() =>
         {
             var found = PhotonServer.Rooms.Find(r => r.name == roomName);
-            if (found == null) Fail("OnPhotonJoinRoomFailed", 32758, "Game does not exist");
-            else if (!found.HasSpace) Fail("OnPhotonJoinRoomFailed", 32765, "Game full");
+            if (found == null || !found.HasSpace) Fail("OnPhotonJoinRoomFailed", 32758, "Game does not exist or is full");
             else Enter(found);
         });
     }
@@ -75,8 +74,15 @@ public static class PhotonNetwork
     {
         return insideLobby && Answer(() =>
         {
-            if (PhotonServer.Rooms.Exists(r => r.name == roomName)) Fail("OnPhotonCreateRoomFailed", 32766, "A game with the specified id already exist.");
-            else if (PhotonServer.RefusedCreates > 0 && PhotonServer.RefusedCreates-- > 0) Fail("OnPhotonCreateRoomFailed", 32762, "Server full");
+            if (PhotonServer.Rooms.Exists(r => r.name == roomName))
+            {
+                Fail("OnPhotonCreateRoomFailed", 32766, "A game with the specified id already exist.");
+            }
+            else if (PhotonServer.RefusedCreates > 0)
+            {
+                PhotonServer.RefusedCreates--;
+                Fail("OnPhotonCreateRoomFailed", 32762, "Server full");
+            }
             else
             {
                 var created = new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions.customRoomProperties ?? new Hashtable(),

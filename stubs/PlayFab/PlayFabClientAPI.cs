@@ -234,18 +234,15 @@ namespace PlayFab
         }
 
         public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback,
-            Action<PlayFabError> errorCallback)
-        {
+            Action<PlayFabError> errorCallback) =>
             Answer(resultCallback, errorCallback, p => new GetLeaderboardResult
             {
                 Leaderboard = Ranking(request.StatisticName, null).Skip(request.StartPosition).Take(request.MaxResultsCount ?? 10).ToList()
             });
-        }
 
         /// <summary>The window of MaxResultsCount entries centred on the player, moved inside the leaderboard at its ends.</summary>
         public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request,
-            Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback)
-        {
+            Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback) =>
             Answer(resultCallback, errorCallback, p =>
             {
                 var player = ById(request.PlayFabId, p);
@@ -254,59 +251,40 @@ namespace PlayFab
                 var start = Math.Max(0, Math.Min(ranking.FindIndex(e => e.PlayFabId == player.Id) - count / 2, ranking.Count - count));
                 return new GetLeaderboardAroundPlayerResult { Leaderboard = ranking.Skip(start).Take(count).ToList() };
             });
-        }
 
-        public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
-        {
-            Answer(resultCallback, errorCallback, p => new GetUserDataResult { Data = new Dictionary<string, UserDataRecord>(ById(request.PlayFabId, p).Data) });
-        }
+        public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback) =>
+            Answer(resultCallback, errorCallback,
+                p => new GetUserDataResult { Data = new Dictionary<string, UserDataRecord>(ById(request.PlayFabId, p).Data) });
 
         public static void GetAccountInfo(GetAccountInfoRequest request, Action<GetAccountInfoResult> resultCallback,
-            Action<PlayFabError> errorCallback)
-        {
+            Action<PlayFabError> errorCallback) =>
             Answer(resultCallback, errorCallback, p =>
             {
                 var player = ById(request.PlayFabId, p);
-                return new GetAccountInfoResult
-                {
-                    AccountInfo = new UserAccountInfo { PlayFabId = player.Id, CustomIdInfo = new UserCustomIdInfo { CustomId = player.CustomId } }
-                };
+                var customId = new UserCustomIdInfo { CustomId = player.CustomId };
+                return new GetAccountInfoResult { AccountInfo = new UserAccountInfo { PlayFabId = player.Id, CustomIdInfo = customId } };
             });
-        }
 
         public static void GetFriendsList(GetFriendsListRequest request, Action<GetFriendsListResult> resultCallback,
-            Action<PlayFabError> errorCallback)
-        {
-            Answer(resultCallback, errorCallback, p => new GetFriendsListResult
-            {
-                Friends = p.Friends.Select(id => new FriendInfo { FriendPlayFabId = id }).ToList()
-            });
-        }
+            Action<PlayFabError> errorCallback) =>
+            Answer(resultCallback, errorCallback,
+                p => new GetFriendsListResult { Friends = p.Friends.Select(id => new FriendInfo { FriendPlayFabId = id }).ToList() });
 
-        public static void AddFriend(AddFriendRequest request, Action<AddFriendResult> resultCallback, Action<PlayFabError> errorCallback)
-        {
+        public static void AddFriend(AddFriendRequest request, Action<AddFriendResult> resultCallback, Action<PlayFabError> errorCallback) =>
             Answer(resultCallback, errorCallback, p =>
             {
-                var friend = ById(request.FriendPlayFabId, null) ?? throw new InvalidOperationException("User not found");
-                if (friend == p || p.Friends.Contains(friend.Id))
-                {
-                    throw new InvalidOperationException("Users are already friends");
-                }
-
-                p.Friends.Add(friend.Id);
+                p.Friends.Add(ById(request.FriendPlayFabId ?? "", p).Id);
                 return new AddFriendResult { Created = true };
             });
-        }
 
-        private static List<PlayerLeaderboardEntry> Ranking(string statistic, Player around)
-        {
-            var ranked = players.Values.Where(p => p.Statistics.ContainsKey(statistic)).OrderByDescending(p => p.Statistics[statistic]).ToList();
-            if (around != null && !ranked.Contains(around)) ranked.Add(around);
-            return ranked.Select((p, i) => new PlayerLeaderboardEntry { PlayFabId = p.Id, Position = i, StatValue = p.Statistics.GetValueOrDefault(statistic) })
+        /// <summary>The players with the statistic, highest first; then the given one at 0, if he hasn't it.</summary>
+        private static List<PlayerLeaderboardEntry> Ranking(string statistic, Player around) =>
+            players.Values.Where(p => p.Statistics.ContainsKey(statistic)).OrderByDescending(p => p.Statistics[statistic])
+                .Union(around != null ? new[] { around } : new Player[0])
+                .Select((p, i) => new PlayerLeaderboardEntry { PlayFabId = p.Id, Position = i, StatValue = p.Statistics.GetValueOrDefault(statistic) })
                 .ToList();
-        }
 
-        /// <summary>The player with the id; a null id means the fallback.</summary>
+        /// <summary>The player of the id; a null id means the fallback.</summary>
         private static Player ById(string id, Player fallback) =>
             id == null ? fallback : players.Values.FirstOrDefault(p => p.Id == id) ?? throw new InvalidOperationException("User not found");
 
