@@ -155,9 +155,7 @@ public class GameUIView : MonoBehaviour
 		{
 			UIBuilder.CreateWindow<Window>(
 							fadedBackPrefab,
-							"ModalWindows",
-							backButtonStack: false,
-							openWithFade: true)
+							"ModalWindows")
 					.GetComponent<CanvasGroup>()
 					.alpha = 1;
 

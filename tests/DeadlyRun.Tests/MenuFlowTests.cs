@@ -197,6 +197,7 @@ public class MenuFlowTests : PlayerTest
     {
         var popUp = UIBuilder.CreatePopUpWithBackButton(Prefab<NoAdsPopUpWindow>(true));
         var dimmed = Back("PopUpWindows");
+        Make<DeadlyRun.UI.Game.GameSceneController>();
         var exit = UIBuilder.CreateExitPopUp(Prefab<ExitWindow>());
         var clear = Back("PauseBack");
         Engine.RunSeconds(0.4f);

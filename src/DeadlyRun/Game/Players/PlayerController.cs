@@ -4,6 +4,7 @@ using DeadlyRun.Configs;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players.Commands;
 using DeadlyRun.Game.Players.States;
+using DeadlyRun.PlayFabIntegration;
 using DeadlyRun.UI.Controls;
 using UnityEngine;
 
@@ -47,6 +48,9 @@ namespace DeadlyRun.Game.Players
         public PlayerValues Values => values;
         public PlayerSkeleton Skeleton => GetComponentInChildren<PlayerSkeleton>();
         public bool IsControlledByLocalPlayer => commandHandler is InputHandler;
+
+        /// <summary>The back end's record of the player who controls it; null when unknown.</summary>
+        public PlayFabFriend User { get; set; }
 
         /// <summary>x is the run (or slide) speed; y is the vertical speed in the air.</summary>
         public Vector3 CurrentSpeed { get; set; }
