@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
+using DeadlyRun.Game;
+using DeadlyRun.Menu.Controllers;
 using DeadlyRun.UI;
 using DeadlyRun.UI.Windows.Abstract.Menu;
 using DeadlyRun.Utils;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The menu's flow: its state machine over the menu's Animator, the chosen level, and the windows in the order
@@ -12,7 +15,11 @@ using UnityEngine;
 [RequireComponent(typeof(Animator))]
 public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
 {
+    /// <summary>The race levels; level i is scene i + 1, scene 0 being the start.</summary>
+    internal static readonly List<string> Levels = new List<string> { "Level1", "Level2", "Level3" };
+
     private readonly List<Window> windows = new List<Window>();
+    private bool startingRace;
 
     public MenuStateMachine MenuStateMachine { get; private set; }
 
@@ -50,6 +57,42 @@ public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
     {
         CurrentWindow?.OnBackAction();
         MenuStateMachine.OnBackClicked();
+    }
+
+    /// <summary>
+    /// Starts the race for the menu's game mode: matchmaking for its race type on the levels (the chosen one, if any;
+    /// a friends guest takes the host's), offline when not online or in local game mode; once a room is found, the
+    /// level's scene loads. False while a race is already starting.
+    /// </summary>
+    public bool TryToStartRace(bool online)
+    {
+        if (startingRace)
+        {
+            return false;
+        }
+
+        startingRace = true;
+        var menu = MenuSceneController.Instance;
+        var guest = MenuStateMachine.IsPlayWithFriendsState && !MenuStateMachine.IsPlayWithFriendsHost;
+        var level = string.IsNullOrEmpty(LevelName) || guest ? null : LevelName;
+        new MatchMaker(Levels, menu.GameMode.RaceType, level, !online || menu.IsLocalGameMode).Make(
+            (application, levelName) =>
+            {
+                startingRace = false;
+                SceneManager.LoadScene(Levels.IndexOf(levelName) + 1);
+            },
+            error =>
+            {
+                startingRace = false;
+                Debug.LogError(error);
+            });
+        return true;
+    }
+
+    /// <summary>Hides the Next button, as a race starts.</summary>
+    public void HideNextButton()
+    {
+        FindObjectOfType<NextButton>()?.gameObject.SetActive(false);
     }
 
     /// <summary>Sets the Next button's text to the given localization key's.</summary>

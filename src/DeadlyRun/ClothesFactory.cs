@@ -23,7 +23,7 @@ namespace DeadlyRun
       var data = clothesConfig.clothes.Find(cd => cd.id == clothId);
       // Resources.Load expects a path without extension, relative to a Resources folder, so
       // ".prefab" is stripped.
-      var prefab = Object.Instantiate(Resources.Load(data.path.Replace(".prefab",""))) as GameObject;
+      var prefab = Resources.Load(data.path.Replace(".prefab","")) is { } o ? Object.Instantiate(o) as GameObject : null;
 
       if (prefab == null) {
         Debug.LogError("Cloth not found");

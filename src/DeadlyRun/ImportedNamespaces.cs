@@ -31,3 +31,7 @@ namespace DeadlyRun.Core.Levels
 namespace DeadlyRun.Game.Controller
 {
 }
+
+namespace DeadlyRun.Game.Players.Clothes
+{
+}

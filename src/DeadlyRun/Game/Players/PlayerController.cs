@@ -45,7 +45,7 @@ namespace DeadlyRun.Game.Players
         public PlayerAnimator Animator { get; private set; }
         public Stomach Stomach { get; private set; }
         public PlayerValues Values => values;
-        public PlayerSkeleton Skeleton => GetComponentInChildren<PlayerSkeleton>();
+        public Skeleton Skeleton => GetComponentInChildren<Skeleton>();
         public bool IsControlledByLocalPlayer => commandHandler is InputHandler;
 
         /// <summary>x is the run (or slide) speed; y is the vertical speed in the air.</summary>

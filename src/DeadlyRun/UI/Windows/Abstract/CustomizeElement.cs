@@ -107,7 +107,7 @@ namespace DeadlyRun.UI.Windows.Abstract
             // currency.
             if (!clothModel.IsPurchased)
             {
-                price.Init(clothData.premium ? CurrencyType.PremiumCurrency : CurrencyType.Currency,
+                price.Init(clothData.premium ? CurrencyType.Teeth : CurrencyType.CoinZ,
                     clothModel.Price);
                 price.gameObject.SetActive(true);
             }

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace DeadlyRun.UI.Windows.Abstract
+{
+    /// <summary>
+    /// One page of the customize window's clothes, holding the tiles placed on it in order.
+    /// </summary>
+    public class CustomizePlate : MonoBehaviour
+    {
+        /// <summary>The tiles placed so far.</summary>
+        public int Count { get; private set; }
+
+        public void Place(CustomizeElement element)
+        {
+            element.transform.SetParent(transform, false);
+            Count++;
+        }
+    }
+}
