@@ -9,6 +9,7 @@ namespace DeadlyRun.UI.Windows.Abstract
     /// <summary>
     /// A weapon's card in the customize window's weapons tab: its image, under a lock until the player has it.
     /// </summary>
+    [RequireComponent(typeof(RectTransform))]
     public class WeaponPanel : MonoBehaviour
     {
         [SerializeField, EditorAssigned] private Image image;
