@@ -141,7 +141,7 @@ public class RaceHudTests : PlayerTest
 
         PlayerController Racer(string name)
         {
-            var player = new GameObject(name, typeof(Animator), typeof(PlayerController), typeof(PlayerSkeleton)).GetComponent<PlayerController>();
+            var player = new GameObject(name, typeof(Animator), typeof(PlayerController), typeof(Skeleton)).GetComponent<PlayerController>();
             player.Skeleton.Head = new GameObject("Head");
             return player;
         }

@@ -46,7 +46,7 @@ namespace DeadlyRun.Game.Players
         public PlayerAnimator Animator { get; private set; }
         public Stomach Stomach { get; private set; }
         public PlayerValues Values => values;
-        public PlayerSkeleton Skeleton => GetComponentInChildren<PlayerSkeleton>();
+        public Skeleton Skeleton => GetComponentInChildren<Skeleton>();
         public bool IsControlledByLocalPlayer => commandHandler is InputHandler;
 
         /// <summary>The back end's record of the player who controls it; null when unknown.</summary>
