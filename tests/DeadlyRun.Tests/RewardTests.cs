@@ -165,7 +165,7 @@ public class RewardTests : PlayerTest
     public void ChestForAnAdOpensOnlyForAWatchedAdAndNextMovesOn(ShowResult result)
     {
         (Advertisement.Fill, Advertisement.NextResult) = (true, result);
-        new AdController();
+        if (AdController.Video == null) new AdController();
         ((InterstitialAds)AdController.Interstitial).Disable();
         var window = Chest<RewardForAdvertisingWindow>();
         Wire(Field(window, "openedChest").AddComponent<RewardFader>());
