@@ -21,12 +21,12 @@ namespace DeadlyRun.Analytics
 
         public static void ShowVideoAd(string place)
         {
-            Send("ShowVideoAd", place);
+            Send("ShowVideoAd", Place(place));
         }
 
         public static void ShowInterstitialAd(string place)
         {
-            Send("ShowInterstitialAd", place);
+            Send("ShowInterstitialAd", Place(place));
         }
 
         /// <summary>
@@ -34,15 +34,16 @@ namespace DeadlyRun.Analytics
         /// </summary>
         public static void Grant(string item, int amount, CurrencyItemType source, string price = "_")
         {
-            HeatmapEvent.Send("Grant", Vector3.zero, Time.time, new Dictionary<string, object>
+            Send("Grant", new Dictionary<string, object>
             {
                 { "item", item }, { "amount", amount }, { "source", source.ToString() }, { "price", price }
             });
         }
 
-        private static void Send(string eventName, string place = null)
+        private static Dictionary<string, object> Place(string place) => new Dictionary<string, object> { { "place", place } };
+
+        private static void Send(string eventName, Dictionary<string, object> options = null)
         {
-            var options = place == null ? null : new Dictionary<string, object> { { "place", place } };
             HeatmapEvent.Send(eventName, Vector3.zero, Time.time, options);
         }
     }

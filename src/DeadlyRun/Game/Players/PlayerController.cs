@@ -139,7 +139,7 @@ namespace DeadlyRun.Game.Players
             var speed = Values.Get(PlayerParam.Speed) * (Stomach.CanEat ? 1f : BoostFactor);
             var x = Mathf.MoveTowards(CurrentSpeed.x, speed, Values.Get(PlayerParam.Acceleration) * Time.deltaTime);
             CurrentSpeed = new Vector3(x, CurrentSpeed.y);
-            transform.Translate(x * Time.deltaTime, 0f, 0f);
+            TranslateX(x);
         }
 
         /// <summary>Sends the player up at the jump speed; canDouble allows one more jump before landing.</summary>
