@@ -95,6 +95,7 @@ public class MenuFlowTests : PlayerTest
         public Invite() : base("Hi") { }
         public event Action OnAccept, OnDiscard;
         public Task Denial() => Task.FromResult(Denials++);
+        public Task Accept() => Task.CompletedTask;
         public void Answer(bool accepted) => (accepted ? OnAccept : OnDiscard)?.Invoke();
     }
 

@@ -11,6 +11,9 @@ namespace DeadlyRun.PlayFabIntegration.PlayFabMessaging
         /// <summary>Raised when the message is turned down or withdrawn.</summary>
         event Action OnDiscard;
 
+        /// <summary>Takes the message up.</summary>
+        Task Accept();
+
         /// <summary>Turns the message down.</summary>
         Task Denial();
     }
