@@ -18,8 +18,9 @@ public static class Program
         Engine.RunSeconds(1);
 
         Console.WriteLine("-- the connection drops and comes back --");
-        AppConfig.SetInternetStatus(false);
-        AppConfig.SetInternetStatus(true);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Engine.RunSeconds(1);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Engine.RunSeconds(1);
 
         Console.WriteLine($"-- {Time.frameCount} frames run; configs loaded: {AppController.ConfigsLoaded}, soft reset: {AppController.SoftResetExecuted} --");

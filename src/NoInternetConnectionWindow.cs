@@ -8,6 +8,11 @@ public class NoInternetConnectionWindow : MonoBehaviour
         AppConfig.InternetStatusChanged += OnInternetStatusChanged;
     }
 
+    void OnDestroy()
+    {
+        AppConfig.InternetStatusChanged -= OnInternetStatusChanged;
+    }
+
     private void OnInternetStatusChanged(bool connected)
     {
         // A disconnect does nothing, and only a regained connection resets the app.

@@ -169,6 +169,14 @@ namespace DeadlyRun {
             Destroy(Instance?.gameObject);
         }
 
+        /// <summary>
+        /// Polls the device's connection; AppConfig reports its changes.
+        /// </summary>
+        void Update()
+        {
+            AppConfig.SetInternetStatus(Application.internetReachability != NetworkReachability.NotReachable);
+        }
+
         void OnGUI()
         {
         }

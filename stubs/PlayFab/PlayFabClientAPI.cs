@@ -42,9 +42,18 @@ namespace PlayFab
         private static readonly HashSet<string> usedReceipts = new HashSet<string>();
         private static Player current;
 
+        /// <summary>For the host: while set, every log-in fails, as when the back end can't be reached.</summary>
+        public static bool RefuseLogIns;
+
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback,
             Action<PlayFabError> errorCallback)
         {
+            if (RefuseLogIns)
+            {
+                errorCallback?.Invoke(new PlayFabError { ErrorMessage = "Cannot reach the back end" });
+                return;
+            }
+
             var isNew = !players.TryGetValue(request.CustomId ?? "", out var player);
             if (isNew && (!request.CreateAccount || string.IsNullOrEmpty(request.CustomId)))
             {

@@ -39,6 +39,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Screen.width = 1920; Screen.height = 1080;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 
         /// <summary>Objects created inside the scope are assets (prefabs): not in the scene, no messages.</summary>

@@ -73,12 +73,17 @@ namespace UnityEngine
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = 30;
+
+        /// <summary>The device's connection, set by the host.</summary>
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         internal static void Log(LogType type, string message, string stackTrace = "")
         {

@@ -45,9 +45,16 @@ public class StartupTests : EngineTest
             reload = new GameObject("ReloadButton", typeof(Button)).GetComponent<Button>();
             reload.transform.SetParent(canvas.transform, false);
             reload.onClick.AddListener(canvas.GetComponent<ReloadCanvas>().OnButtonClick);
+            new GameObject("PlayFabManager", typeof(PlayFabManager));
         });
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         Engine.RunFrames(2);
+    }
+
+    private static void Connect(bool on)
+    {
+        Application.internetReachability = on ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+        Engine.RunFrame();
     }
 
     private static IEnumerator Step(List<string> log, string name)
@@ -77,7 +84,9 @@ public class StartupTests : EngineTest
     [InlineData(false)]
     public void SoftResetKeepsSurvivorsAndReloadsScene0(bool byButton)
     {
+        PlayFab.PlayFabClientAPI.RefuseLogIns = byButton;
         StartScene0();
+        PlayFab.PlayFabClientAPI.RefuseLogIns = false;
         DG.Tweening.DOTween.To(() => 0f, v => { }, 1f, 100f);
         var tween = UObject.FindObjectOfType<DG.Tweening.Core.DOTweenComponent>();
         GameObject photon = new GameObject("Photon", typeof(PhotonHandler)), fb = new GameObject("UnityFacebookSDKPlugin"), kept = new GameObject("Kept");
@@ -89,20 +98,20 @@ public class StartupTests : EngineTest
         AppController.RegisterSingleton(good);
         Assert.True(PlayFabListeningController.Listen);
 
+        Assert.Equal(byButton, reload.gameObject.activeInHierarchy);
         if (byButton)
         {
-            reload.transform.parent.gameObject.SetActive(true);
             reload.onClick.Invoke();
+            Assert.True(app && !PlayFabListeningController.Listen);
         }
         else
         {
-            AppConfig.SetInternetStatus(false);
+            Connect(false);
             Assert.False(AppController.SoftResetExecuted);
-            AppConfig.SetInternetStatus(true);
+            Connect(true);
         }
 
-        Assert.True(AppController.SoftResetExecuted && app);
-        Assert.False(PlayFabListeningController.Listen);
+        Assert.True(AppController.SoftResetExecuted);
         Assert.NotSame(lobby, PlayFabLobbyController.Instance);
         Assert.Equal((1, 1), (bad.Cleared, good.Cleared));
         Assert.Contains("Exception while removing instance reference:", Engine.Logs);
@@ -113,6 +122,9 @@ public class StartupTests : EngineTest
         Assert.Same(store, Store.Instance);
         Assert.Single(UObject.FindObjectsOfType<Store>());
         Assert.Single(UObject.FindObjectsOfType<Reporter>());
-        Assert.True(AppController.Instance && PlayFabListeningController.Listen);
+        Assert.True(AppController.Instance && PlayFabListeningController.Listen && PlayFabManager.Instance.PlayFabId != null && !reload.gameObject.activeInHierarchy);
+        Connect(false);
+        Connect(true);
+        Assert.Equal(2, Engine.Logs.FindAll(l => l == "Soft Resetting Application").Count);
     }
 }

@@ -17,6 +17,9 @@ namespace DeadlyRun.PlayFabIntegration
         /// <summary>The logged-in player's id; null before the login.</summary>
         public string PlayFabId { get; private set; }
 
+        /// <summary>Raised when logging in on start fails.</summary>
+        public static event Action LogInFailed;
+
         protected override async void Init()
         {
             try
@@ -26,6 +29,7 @@ namespace DeadlyRun.PlayFabIntegration
             catch (Exception e)
             {
                 Debug.LogException(e);
+                LogInFailed?.Invoke();
             }
         }
 
