@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using DeadlyRun.Analytics;
 using DeadlyRun.Configs;
@@ -46,20 +44,6 @@ namespace DeadlyRun.Tests
             Assert.Equal((7, 0), (Profile.Wallet[CurrencyType.Teeth], Profile.Wallet[CurrencyType.CoinZ]));
             Assert.Equal(2, Profile.Inventory.Keys);
             Assert.Equal((3, 0), (Profile.Inventory.Chest[BoosterType.Jump], Profile.Inventory.Chest[BoosterType.Speed]));
-        }
-
-        [Fact]
-        public async Task ExpLevelsUpWithExpChangedAndIsLoadedBack()
-        {
-            var changes = new List<ExpInfo>();
-            Profile.Level.ExpChanged += changes.Add;
-
-            Profile.Level.AddExp(60, CurrencyItemType.Tutorial);
-            Profile.Level.AddExp(60, CurrencyItemType.Tutorial);
-            await Reload();
-
-            Assert.Equal(new[] { (60, 1), (120, 2) }, changes.Select(c => (c.ExpValue, c.Level)));
-            Assert.Equal((120, 2), (Profile.Level.ExpInfo.ExpValue, Profile.Level.Level));
         }
 
         [Fact]

@@ -113,7 +113,7 @@ public class RewardTests : PlayerTest
         await Reload();
 
         var inventory = Profile.Inventory;
-        Assert.Equal((5, 150, 2, 3, true), (Profile.Wallet[CurrencyType.Teeth], Profile.Level.ExpInfo.ExpValue, inventory.Keys, inventory.Chest[BoosterType.Jump], Cloth(2).IsOpened));
+        Assert.Equal((5, 150, 3, 3, true), (Profile.Wallet[CurrencyType.Teeth], Profile.Level.ExpInfo.ExpValue, inventory.Keys, inventory.Chest[BoosterType.Jump], Cloth(2).IsOpened));
         Assert.Equal(new[] { PlayerItemType.Missile, PlayerItemType.Fish, PlayerItemType.Lego, PlayerItemType.Disco }, inventory.CurrentlyAvailableWeapons);
     }
 
@@ -182,7 +182,7 @@ public class RewardTests : PlayerTest
     }
 
     [Fact]
-    public void LevelIndicatorFollowsExpChangesAndLevelUps()
+    public async Task LevelIndicatorFollowsExpChangesAndLevelUpsThatPayTheirRewards()
     {
         var indicator = Set(Wire(Make<LevelIndicator>()), "rewardPrefab", itemPrefab);
         string Shown() => $"{Text(indicator, "levelText")} {Text(indicator, "expText")} {((Slider)Get(indicator, "progressBar")).value:0.##} " +
@@ -198,6 +198,9 @@ public class RewardTests : PlayerTest
         Object.DestroyImmediate(indicator.gameObject);
 
         Assert.Equal(new[] { "Lv. 1 0/100 0 100 Coins,", "Lv. 1 0/100 0.5 100 Coins,", "Lv. 2 0/100 0.25 150 Coins,,Tobasco" }, new[] { start, same, up });
+        Profile.Level.AddExp(500, Src);
+        await Reload();
+        Assert.Equal((450, 2), (Profile.Wallet[CurrencyType.CoinZ], Profile.Inventory.Keys));
     }
 
     [Fact]

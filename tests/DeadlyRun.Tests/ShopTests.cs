@@ -41,7 +41,7 @@ namespace DeadlyRun.Tests
         {
             Profile.Level.AddExp(300, CurrencyItemType.Tutorial);
             await new SoftCoinsPackShopItem { Size = 2 }.GiveToPlayer();
-            Assert.Equal(624, Balance(CurrencyType.CoinZ));
+            Assert.Equal(874, Balance(CurrencyType.CoinZ));
         }
 
         [Fact]
