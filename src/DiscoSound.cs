@@ -42,6 +42,8 @@ public class DiscoSound : MonoBehaviour
 			return;
 		}
 
+		// The fade starts once: the end time moves out of reach until the sound is started again.
+		finishTime = float.MaxValue;
 		DOVirtual.Float(1, 0, 0.7f, value => { discoSound.volume = value; })
 				.OnComplete(discoSound.Stop);
 

@@ -116,7 +116,9 @@ public class SoundTests : EngineTest
         Assert.True(disco.time > 2.2f);
         Run(1.1f);
         Assert.True(disco.isPlaying && music.volume == 0.7f);
-        Run(1.4f);
+        Run(0.45f);
+        Assert.InRange(disco.volume, 0.05f, 0.8f);
+        Run(1);
         Assert.False(disco.isPlaying);
         Assert.Equal(1, music.volume, 3);
     }
