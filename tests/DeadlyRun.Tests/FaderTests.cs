@@ -68,7 +68,7 @@ public class FaderTests : EngineTest
             Assert.All(parts, p => Assert.True(p.gameObject.activeInHierarchy && AtRest(p)));
             Assert.True(!group || group.alpha == 1);
             float start = Time.unscaledTime, finished = 0;
-            fader.FadeOut(() => finished = finished > 0 ? finished : Time.unscaledTime);
+            fader.FadeOut(() => finished = finished > 0 ? -1 : Time.unscaledTime);
             Run(1.5f);
             Assert.InRange(finished - start, 0.09f, 1.5f);
             Assert.All(parts, p => Assert.True(p.gameObject.activeInHierarchy

@@ -57,8 +57,9 @@ namespace DeadlyRun.UI.Faders
 
         public override void FadeOut(Action onFinished = null)
         {
+            // Only one slide carries onFinished, so it runs once; both take the same 0.2 s.
             if (slideFromRight != null)
-                SlideTo(slideFromRight.transform, RightOffset, onFinished);
+                SlideTo(slideFromRight.transform, RightOffset, slideFromLeft != null ? null : onFinished);
 
             if (slideFromLeft != null)
                 SlideTo(slideFromLeft.transform, -LeftOffset, onFinished);
