@@ -72,6 +72,10 @@ public class WeaponryTests : PlayerTest
         window.Reroll();
         seed = Profile.Data.RandomSeed;
         window.ShowUnlockWindow();
+        Advertisement.Fill = false;
+        new UnlockWeaponSlotPopUpState().OnStateEnter(null, default, 0);
+        Assert.Equal((true, "False,False,True"), (flow.GetComponent<Animator>().GetBool("AnimationIsOver"), Ads(window)));
+        Advertisement.Fill = true;
         new UnlockWeaponSlotPopUpState().OnStateEnter(null, default, 0);
         Engine.RunSeconds(1.1f);
         var drawn = Drawn(window);

@@ -7,7 +7,7 @@ namespace DeadlyRun.UI.States
 {
     /// <summary>
     /// The pop-up that unlocks the weapon lottery's extra slot for a rewarded ad: entering it shows the ad, a finished
-    /// ad runs Action once, and then the menu moves on (AnimationIsOver).
+    /// ad runs Action once, and then the menu moves on (AnimationIsOver). With no ad ready, it moves on at once.
     /// </summary>
     public class UnlockWeaponSlotPopUpState : ScreenState
     {
@@ -16,6 +16,12 @@ namespace DeadlyRun.UI.States
 
         protected override void StartState()
         {
+            if (!AdController.Video.IsAvailable)
+            {
+                GameGlobalMonoBehaviour<MenuFlowController>.Instance.MenuStateMachine.SetAnimationIsOverTrigger();
+                return;
+            }
+
             AdController.Video.Show(result =>
             {
                 if (result == ShowResult.Finished)
