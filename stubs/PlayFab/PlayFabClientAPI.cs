@@ -2,8 +2,8 @@
 // at once from its own memory: players by custom id, and each one's user data, inventory and statistics. Every
 // call but the login needs a logged-in player. A purchase receipt the app store issued grants its product as a
 // bundle (item class "Bundle"), once; unlocking a bundle takes it out of the inventory (its contents are none).
-// Shared groups (the friends lobbies): the creator is the first member; any player may add or remove members (the
-// service lets only members add others); anyone may read a group, and only members write its data. For the host,
+// Shared groups (the friends lobbies): the creator is the first member; only members add players, any player may
+// remove members; anyone may read a group, and only members write its data. For the host,
 // AsPlayer plays another player's client. Leaderboards rank the players who have the statistic, highest first (ties
 // in the order the players were made); a player without it stands last, at 0, on the leaderboard around him. Any
 // player may read another's user data and account (custom id); friends are added one way, as in PlayFab.
@@ -183,6 +183,11 @@ namespace PlayFab
             Answer(resultCallback, errorCallback, p =>
             {
                 var group = Group(request.SharedGroupId);
+                if (!group.Members.Contains(p.Id))
+                {
+                    throw new InvalidOperationException("Not a member of the shared group");
+                }
+
                 group.Members.AddRange(request.PlayFabIds.Except(group.Members));
                 return new AddSharedGroupMembersResult();
             });

@@ -299,7 +299,14 @@ public class MenuFlowTests : PlayerTest
         Assert.Equal((false, true, true, false), (boosters, Profile.Tutorial.ShowBoostersInRace, arena, Profile.Tutorial.IsArenaTutorialAvailable));
     }
 
-    private static void Open(string id) => CreateSharedGroup(new CreateSharedGroupRequest { SharedGroupId = id }, null, null);
+    /// <summary>Opens the player's lobby; a host (not a stranger) invites the logged-in player.</summary>
+    private static void Open(string id, bool host)
+    {
+        CreateSharedGroup(new CreateSharedGroupRequest { SharedGroupId = id }, null, null);
+        if (host) AddSharedGroupMembers(new AddSharedGroupMembersRequest { SharedGroupId = id, PlayFabIds = Ids(PlayFabManager.Instance.PlayFabId) }, null, null);
+    }
+
+    private static void Open(string id) => Open(id, true);
 
     private static List<string> Ids(string id) => new List<string> { id };
 
@@ -312,7 +319,8 @@ public class MenuFlowTests : PlayerTest
         own.OnOtherUserConnected += f => seen.Add("+" + f.PlayFabId);
         own.OnOtherUserDisconnected += f => seen.Add("-" + f.PlayFabId);
         var ann = "ann" + Guid.NewGuid();
-        var annId = AsPlayer(ann, id => AddSharedGroupMembers(new AddSharedGroupMembersRequest { SharedGroupId = me, PlayFabIds = Ids(id) }, null, null));
+        var annId = AsPlayer(ann, _ => { });
+        own.Invite(annId);
         Engine.RunSeconds(1.1f);
         var players = own.Players.Count;
         AsPlayer(ann, id => RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = me, PlayFabIds = Ids(id) }, null, null));
@@ -336,11 +344,13 @@ public class MenuFlowTests : PlayerTest
         Engine.RunSeconds(1);
         Assert.Equal(("R1", lobby), (lobby.roomName, PlayFabLobbyController.Instance.Foreign));
 
-        var cat = "cat" + Guid.NewGuid();
-        PlayFabLobbyController.Instance.Join(AsPlayer(cat, Open)).OnDisconnected += reasons.Add;
-        AsPlayer(cat, id => RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = id, PlayFabIds = Ids(id) }, null, null));
-        Engine.RunSeconds(1.1f);
-        Assert.Equal(new[] { Reason.RaceStart, Reason.HostLeft }, reasons);
+        // The host left; no lobby; a stranger's lobby.
+        foreach (var open in new Action<string>[] { id => { Open(id); RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = id, PlayFabIds = Ids(id) }, null, null); }, _ => { }, id => Open(id, false) })
+        {
+            PlayFabLobbyController.Instance.Join(AsPlayer("cat" + Guid.NewGuid(), open)).OnDisconnected += reasons.Add;
+            Engine.RunSeconds(1.1f);
+        }
+        Assert.Equal(new[] { Reason.RaceStart, Reason.HostLeft, Reason.HostLeft, Reason.HostLeft }, reasons);
         Assert.Null(PlayFabLobbyController.Instance.Foreign);
     }
 }

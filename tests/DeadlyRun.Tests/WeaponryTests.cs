@@ -98,7 +98,7 @@ public class WeaponryTests : PlayerTest
     {
         var seed = Profile.Data.RandomSeed;
         Open(new FriendsMode()).Reroll();
-        AsPlayer("ann", id => AddSharedGroupMembers(new AddSharedGroupMembersRequest { SharedGroupId = PlayFabManager.Instance.PlayFabId, PlayFabIds = new List<string> { id } }, null, null));
+        PlayFabLobbyController.Instance.Own.Invite(AsPlayer("ann", _ => { }));
         Engine.RunSeconds(1.1f);
         Assert.Equal((true, true), (seed != Profile.Data.RandomSeed, Get(next, "isActive")));
         PlayFabLobbyController.Instance.Join(AsPlayer("ann", id => CreateSharedGroup(new CreateSharedGroupRequest { SharedGroupId = id }, null, null)));

@@ -23,7 +23,7 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
             RaceStart,
             /// <summary>The player left.</summary>
             Self,
-            /// <summary>The host left, or the lobby couldn't be reached.</summary>
+            /// <summary>The host left, or the lobby couldn't be reached or didn't take the player.</summary>
             HostLeft
         }
 
@@ -41,7 +41,10 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
         public event Action<PlayFabFriend> OnOtherUserDisconnected;
         public event Action<DisconectReason> OnDisconnected;
 
-        /// <summary>Joins the lobby of the given host; the player's own lobby is made first when it's new.</summary>
+        /// <summary>
+        /// Joins the lobby of the given host; the player's own lobby is made first when it's new. A guest joins where the
+        /// host invited it; a join that fails is reported by the first read, once the caller has subscribed.
+        /// </summary>
         internal PlayFabLobby(string hostId)
         {
             this.hostId = hostId;
@@ -54,7 +57,7 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
             }
 
             PlayFabClientAPI.AddSharedGroupMembers(new AddSharedGroupMembersRequest { SharedGroupId = hostId, PlayFabIds = new List<string> { playerId } },
-                null, OnError);
+                null, Profile.LogError);
             Coroutiner.StartGlobalCoroutine(Refresh());
         }
 
@@ -76,6 +79,13 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
         {
             this.roomName = roomName;
             Write(new Dictionary<string, string> { { RoomKey, roomName } });
+        }
+
+        /// <summary>The host invites a friend: it makes the friend a member of its lobby, which the friend's client reads.</summary>
+        public void Invite(string friendId)
+        {
+            PlayFabClientAPI.AddSharedGroupMembers(new AddSharedGroupMembersRequest { SharedGroupId = hostId, PlayFabIds = new List<string> { friendId } },
+                null, Profile.LogError);
         }
 
         /// <summary>Leaves the lobby, once, and raises OnDisconnected with the reason.</summary>
@@ -113,7 +123,7 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
                 return;
             }
 
-            if (!group.Members.Contains(hostId))
+            if (!group.Members.Contains(hostId) || !group.Members.Contains(playerId))
             {
                 Disconect(DisconectReason.HostLeft);
                 return;
