@@ -308,49 +308,77 @@ public class MenuFlowTests : PlayerTest
 
     private static void Open(string id) => Open(id, true);
 
+    private static void Leave(string lobby, string id) => RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = lobby, PlayFabIds = Ids(id) }, null, null);
+
     private static List<string> Ids(string id) => new List<string> { id };
 
     [Fact]
     public void HostsLobbySeesPlayersJoinAndLeave()
     {
-        var me = PlayFabManager.Instance.PlayFabId;
         var own = PlayFabLobbyController.Instance.Own;
         var seen = new List<string>();
         own.OnOtherUserConnected += f => seen.Add("+" + f.PlayFabId);
         own.OnOtherUserDisconnected += f => seen.Add("-" + f.PlayFabId);
-        var ann = "ann" + Guid.NewGuid();
-        var annId = AsPlayer(ann, _ => { });
-        own.Invite(annId);
+        var ann = AsPlayer("ann" + Guid.NewGuid(), _ => { });
+        own.Invite(ann);
         Engine.RunSeconds(1.1f);
-        var players = own.Players.Count;
-        AsPlayer(ann, id => RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = me, PlayFabIds = Ids(id) }, null, null));
+        seen.Add($"{own.Players.Count}");
+        Leave(PlayFabManager.Instance.PlayFabId, ann);
         Engine.RunSeconds(1);
-        Assert.Equal((2, 1), (players, own.Players.Count));
-        Assert.Equal(new[] { "+" + annId, "-" + annId }, seen);
+        seen.Add($"{own.Players.Count}");
+        PlayFabLobbyController.Reset();
+        (own = PlayFabLobbyController.Instance.Own).Invite(ann);
+        Engine.RunSeconds(1.1f);
+        Assert.Equal(new[] { "+" + ann, "2", "-" + ann, "1", "2" }, seen.Append($"{own.Players.Count}"));
     }
 
     [Fact]
-    public void GuestsLobbyReportsWhyItWasDisconnected()
+    public void GuestsLobbyReportsTheHostLeavingAMissingLobbyAndAJoinRefused()
     {
-        MenuSceneController.Instance.GameMode = new FriendsMode();
-        var host = flow.MenuStateMachine.IsPlayWithFriendsHost;
         var reasons = new List<Reason>();
-        var bob = "bob" + Guid.NewGuid();
-        var lobby = PlayFabLobbyController.Instance.Join(AsPlayer(bob, Open));
-        lobby.OnDisconnected += reasons.Add;
-        Engine.RunSeconds(1.1f);
-        Assert.Equal((true, 2, false), (host, lobby.Players.Count, flow.MenuStateMachine.IsPlayWithFriendsHost));
-        AsPlayer(bob, id => UpdateSharedGroupData(new UpdateSharedGroupDataRequest { SharedGroupId = id, Data = new Dictionary<string, string> { { "room", "R1" } } }, null, null));
-        Engine.RunSeconds(1);
-        Assert.Equal(("R1", lobby), (lobby.roomName, PlayFabLobbyController.Instance.Foreign));
-
-        // The host left; no lobby; a stranger's lobby.
-        foreach (var open in new Action<string>[] { id => { Open(id); RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = id, PlayFabIds = Ids(id) }, null, null); }, _ => { }, id => Open(id, false) })
+        foreach (var open in new Action<string>[] { id => { Open(id); Leave(id, id); }, _ => { }, id => Open(id, false) })
         {
             PlayFabLobbyController.Instance.Join(AsPlayer("cat" + Guid.NewGuid(), open)).OnDisconnected += reasons.Add;
             Engine.RunSeconds(1.1f);
         }
-        Assert.Equal(new[] { Reason.RaceStart, Reason.HostLeft, Reason.HostLeft, Reason.HostLeft }, reasons);
+        Assert.Equal(new[] { Reason.HostLeft, Reason.HostLeft, Reason.HostLeft }, reasons);
         Assert.Null(PlayFabLobbyController.Instance.Foreign);
+    }
+
+    [Fact]
+    public void InvitedPlayerDeniesOrAcceptsFromThePanelsAndFollowsTheHostIntoTheRace()
+    {
+        PhotonServer.Reset();
+        CustomizeTests.Weapons();
+        var level = 0;
+        Engine.RegisterScene(2, () => level = 2);
+        MessagePanel prefab;
+        using (Engine.CreateAssets()) Set(prefab = Wire(Make<MessagePanel>()), "removeButton", Child(prefab, "Remove", typeof(Button)).transform);
+        Set(Set(PlayFabListeningController.Instance, "messagePanelPrefab", prefab), "messagesParent", new GameObject().transform);
+        var add = Make<AddToFriendsInRaceButton>();
+        var names = new[] { "ann", "bob" }.Select(n => n + Guid.NewGuid()).ToList();
+        var hosts = names.Select(n => AsPlayer(n, Open)).ToList();
+        hosts.ForEach(id => { add.Init(new PlayFabFriend(id)); add.OnClick(); });
+        Make<PlayFabFriendsList>();
+        Engine.RunSeconds(2.1f);
+        var panels = GameObject.FindObjectsOfType<MessagePanel>();
+        Assert.Equal((false, 2, names[0] + " invites you to race"), (add.gameObject.activeSelf, panels.Length, Text(panels[0])));
+        Click(panels[0].transform.Find("Remove"));
+        panels[1].OnClick();
+        ((IVerifyMessage)MessagePopUpState.Message).Accept();
+        var next = Wire(Make<NextButton>());
+        var countdown = (Text)Get(Wire(((GameObject)Get(next, "friendsObjects")).AddComponent<FriendsRaceButton>()), "countdown");
+        WeaponryTests.Open(MenuSceneController.Instance.GameMode);
+        Engine.RunSeconds(1.6f);
+        var invited = true;
+        GetSharedGroupData(new GetSharedGroupDataRequest { SharedGroupId = hosts[0], GetMembers = true }, r => invited = r.Members.Contains(PlayFabManager.Instance.PlayFabId), null);
+        Assert.Equal((false, false, 2), (panels[0] || panels[1], invited, PlayFabLobbyController.Instance.Foreign.Players.Count));
+
+        PhotonServer.AddRoom("R", new ExitGames.Client.Photon.Hashtable { { "t", "r" }, { "l", "Level2" } }, false, false);
+        AsPlayer(names[1], id => UpdateSharedGroupData(new UpdateSharedGroupDataRequest { SharedGroupId = id, Data = new Dictionary<string, string> { { "room", "R" } } }, null, null));
+        Engine.RunSeconds(2);
+        var counted = countdown.text;
+        Engine.RunSeconds(3);
+        Assert.Equal(("2", "R", 2), (counted, PhotonNetwork.room.name, level));
     }
 }

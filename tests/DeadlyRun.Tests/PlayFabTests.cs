@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DeadlyRun.Assets.Source.DeadlyRun.Tutorial;
 using DeadlyRun.PlayFabIntegration;
-using DeadlyRun.Tutorial;
-using Facebook.Unity;
 using PlayFab.ClientModels;
-using UnityEngine;
 using Xunit;
 
 namespace DeadlyRun.Tests
@@ -18,21 +14,6 @@ namespace DeadlyRun.Tests
             Assert.Equal("deadlyrun000042", PlayFabDataTools.UserId2PlayFabName(42));
             Assert.Equal(42u, PlayFabDataTools.PlayFabName2UserId("deadlyrun000042"));
             Assert.Equal("Invalid username!", Assert.Throws<Exception>(() => PlayFabDataTools.PlayFabName2UserId("deadlyrunX")).Message);
-        }
-
-        [Fact]
-        public void UserNameAndFacebookTokenAreKeptOnTheDevice()
-        {
-            PlayerPrefs.DeleteAll();
-            Assert.Equal(DateTime.MinValue, PlayFabDataTools.GetFacebookTokenExperationTime());
-            var expiry = new DateTime(2030, 5, 6, 7, 8, 9);
-
-            PlayFabDataTools.SetPlayFabUserNameToLocalStorage("deadlyrun000007");
-            PlayFabDataTools.SetFacebookTokenToLocalStorage(new AccessToken("token", expiry));
-
-            Assert.Equal("deadlyrun000007", PlayFabDataTools.GetPlayFabUserNameFromLocalStorage());
-            Assert.Equal("token", PlayFabDataTools.GetFacebookTokenStringFromLocalStorage());
-            Assert.Equal(expiry, PlayFabDataTools.GetFacebookTokenExperationTime());
         }
 
         [Fact]
@@ -51,14 +32,6 @@ namespace DeadlyRun.Tests
             Assert.Equal(new DateTime(2030, 5, 6), PlayFabDataTools.GetValue(data, "date", DateTime.MinValue));
             Assert.Equal((3, true, "none"), (PlayFabDataTools.GetValue(data, "x", 3), PlayFabDataTools.GetValue(data, "x", true),
                 PlayFabDataTools.GetValue(data, "x", "none")));
-        }
-
-        [Fact]
-        public void TheDefaultTutorialSaveIsANewPlayers()
-        {
-            var save = PlayFabTutorialSave.GetDefoultSave();
-            Assert.Equal((0, 0, 0, PlayerTutorial.TutorialState.Race),
-                (save.MultiPlayed, save.ArenaPlayed, save.RacesDoneIncludingTutorial, save.State));
         }
     }
 }

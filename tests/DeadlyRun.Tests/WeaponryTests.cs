@@ -44,7 +44,7 @@ public class WeaponryTests : PlayerTest
         foreach (var i in new[] { 1, 2, 3 }) Engine.RegisterScene(i, () => scene = i);
     }
 
-    private static WeaponryWindow Open(GameMode mode)
+    internal static WeaponryWindow Open(GameMode mode)
     {
         MenuSceneController.Instance.GameMode = mode;
         var window = Make<WeaponryWindow>();

@@ -25,6 +25,9 @@ namespace DeadlyRun.PlayFabIntegration
             }
         }
 
+        /// <summary>The friends loaded.</summary>
+        public IEnumerable<PlayFabFriend> Friends => friends;
+
         /// <summary>The friend with the id, or null for a player who isn't one.</summary>
         public PlayFabFriend GetFriend(string playFabId) => friends.Find(f => f.PlayFabId == playFabId);
 

@@ -88,7 +88,10 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
                 null, Profile.LogError);
         }
 
-        /// <summary>Leaves the lobby, once, and raises OnDisconnected with the reason.</summary>
+        /// <summary>
+        /// Leaves the lobby, once, and raises OnDisconnected with the reason. The host stays in its own lobby, which only
+        /// members may add it back to, and lets the others go.
+        /// </summary>
         public void Disconect(DisconectReason reason)
         {
             if (!IsConnected)
@@ -97,7 +100,8 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
             }
 
             IsConnected = false;
-            PlayFabClientAPI.RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = hostId, PlayFabIds = new List<string> { playerId } },
+            var leaving = IsOwn ? Players.Select(p => p.PlayFabId).Where(id => id != playerId).ToList() : new List<string> { playerId };
+            PlayFabClientAPI.RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = hostId, PlayFabIds = leaving },
                 null, Profile.LogError);
             OnDisconnected?.Invoke(reason);
         }

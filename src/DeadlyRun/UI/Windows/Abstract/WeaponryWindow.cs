@@ -119,7 +119,10 @@ namespace DeadlyRun.UI.Windows.Abstract
             // A RaceStart disconnect is the normal way into the race, so there is no popup or back
             // navigation.
             if (disconectReason == PlayFabLobby.DisconectReason.RaceStart)
+            {
+                ConnectToFriendsRace();
                 return;
+            }
             DisconnectedFromLobbyPopUpWindow.DisconectReason = disconectReason;
             GameGlobalMonoBehaviour<MenuFlowController>.Instance.MenuStateMachine.OnBackClicked();
             // The popup waits until this window has finished closing.
