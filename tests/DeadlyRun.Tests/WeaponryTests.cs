@@ -44,7 +44,7 @@ public class WeaponryTests : PlayerTest
         foreach (var i in new[] { 1, 2, 3 }) Engine.RegisterScene(i, () => scene = i);
     }
 
-    private static WeaponryWindow Open(GameMode mode)
+    internal static WeaponryWindow Open(GameMode mode)
     {
         MenuSceneController.Instance.GameMode = mode;
         var window = Make<WeaponryWindow>();
@@ -102,7 +102,7 @@ public class WeaponryTests : PlayerTest
     {
         var seed = Profile.Data.RandomSeed;
         Open(new FriendsMode()).Reroll();
-        AsPlayer("ann", id => AddSharedGroupMembers(new AddSharedGroupMembersRequest { SharedGroupId = PlayFabManager.Instance.PlayFabId, PlayFabIds = new List<string> { id } }, null, null));
+        PlayFabLobbyController.Instance.Own.Invite(AsPlayer("ann", _ => { }));
         Engine.RunSeconds(1.1f);
         Assert.Equal((true, true), (seed != Profile.Data.RandomSeed, Get(next, "isActive")));
         PlayFabLobbyController.Instance.Join(AsPlayer("ann", id => CreateSharedGroup(new CreateSharedGroupRequest { SharedGroupId = id }, null, null)));

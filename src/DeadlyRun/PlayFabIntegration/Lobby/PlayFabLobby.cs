@@ -23,7 +23,7 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
             RaceStart,
             /// <summary>The player left.</summary>
             Self,
-            /// <summary>The host left, or the lobby couldn't be reached.</summary>
+            /// <summary>The host left, or the lobby couldn't be reached or didn't take the player.</summary>
             HostLeft
         }
 
@@ -41,7 +41,10 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
         public event Action<PlayFabFriend> OnOtherUserDisconnected;
         public event Action<DisconectReason> OnDisconnected;
 
-        /// <summary>Joins the lobby of the given host; the player's own lobby is made first when it's new.</summary>
+        /// <summary>
+        /// Joins the lobby of the given host; the player's own lobby is made first when it's new. A guest joins where the
+        /// host invited it; a join that fails is reported by the first read, once the caller has subscribed.
+        /// </summary>
         internal PlayFabLobby(string hostId)
         {
             this.hostId = hostId;
@@ -54,7 +57,7 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
             }
 
             PlayFabClientAPI.AddSharedGroupMembers(new AddSharedGroupMembersRequest { SharedGroupId = hostId, PlayFabIds = new List<string> { playerId } },
-                null, OnError);
+                null, Profile.LogError);
             Coroutiner.StartGlobalCoroutine(Refresh());
         }
 
@@ -78,7 +81,17 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
             Write(new Dictionary<string, string> { { RoomKey, roomName } });
         }
 
-        /// <summary>Leaves the lobby, once, and raises OnDisconnected with the reason.</summary>
+        /// <summary>The host invites a friend: it makes the friend a member of its lobby, which the friend's client reads.</summary>
+        public void Invite(string friendId)
+        {
+            PlayFabClientAPI.AddSharedGroupMembers(new AddSharedGroupMembersRequest { SharedGroupId = hostId, PlayFabIds = new List<string> { friendId } },
+                null, Profile.LogError);
+        }
+
+        /// <summary>
+        /// Leaves the lobby, once, and raises OnDisconnected with the reason. The host stays in its own lobby, which only
+        /// members may add it back to, and lets the others go.
+        /// </summary>
         public void Disconect(DisconectReason reason)
         {
             if (!IsConnected)
@@ -87,7 +100,8 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
             }
 
             IsConnected = false;
-            PlayFabClientAPI.RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = hostId, PlayFabIds = new List<string> { playerId } },
+            var leaving = IsOwn ? Players.Select(p => p.PlayFabId).Where(id => id != playerId).ToList() : new List<string> { playerId };
+            PlayFabClientAPI.RemoveSharedGroupMembers(new RemoveSharedGroupMembersRequest { SharedGroupId = hostId, PlayFabIds = leaving },
                 null, Profile.LogError);
             OnDisconnected?.Invoke(reason);
         }
@@ -113,7 +127,7 @@ namespace DeadlyRun.PlayFabIntegration.Lobby
                 return;
             }
 
-            if (!group.Members.Contains(hostId))
+            if (!group.Members.Contains(hostId) || !group.Members.Contains(playerId))
             {
                 Disconect(DisconectReason.HostLeft);
                 return;
