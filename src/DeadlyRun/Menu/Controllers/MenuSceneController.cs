@@ -1,5 +1,9 @@
+using DeadlyRun.Analytics;
+using DeadlyRun.Core.Players;
 using DeadlyRun.Game;
+using DeadlyRun.Game.Players;
 using DeadlyRun.Utils;
+using UnityEngine;
 
 namespace DeadlyRun.Menu.Controllers
 {
@@ -8,8 +12,28 @@ namespace DeadlyRun.Menu.Controllers
     /// </summary>
     public class MenuSceneController : GameGlobalMonoBehaviour<MenuSceneController>
     {
+        [SerializeField] private Skeleton zombie;
+
         public bool IsLocalGameMode { get; set; }
 
         public GameMode GameMode { get; set; } = new RaceMode();
+
+        /// <summary>The menu's zombie, which the customize window dresses; it wears the saved costume from the menu's start.</summary>
+        public Skeleton Zombie => zombie;
+
+        /// <summary>The choose window's mode buttons: the game mode of the race type, numbered as RaceType numbers it.</summary>
+        public void SetGameMode(int raceType)
+        {
+            var type = (RaceType)raceType;
+            GameMode = type == RaceType.Arena ? new ArenaMode() : type == RaceType.Friends ? new FriendsMode() : (GameMode)new RaceMode();
+        }
+
+        private void Start()
+        {
+            foreach (var id in Profile.Costume.CostumeIds)
+            {
+                zombie.AttachToSkeleton(ClothesFactory.CreateCloth(id));
+            }
+        }
     }
 }
