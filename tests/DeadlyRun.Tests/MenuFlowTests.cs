@@ -19,6 +19,7 @@ using DeadlyRun.UI.States;
 using DeadlyRun.UI.States.Logic;
 using DeadlyRun.UI.Windows.Abstract;
 using DeadlyRun.UI.Windows.Abstract.Menu;
+using DeadlyRun.UI.Windows.Store;
 using PlayFab.ClientModels;
 using UI.Windows.Messages;
 using UnityEngine;
@@ -147,17 +148,13 @@ public class MenuFlowTests : PlayerTest
     }
 
     [Fact]
-    public void NavigationBankAndMapButtons()
+    public void NavigationAndMapButtons()
     {
         var navigation = Make<NavigationButton>();
         var presses = 0;
         navigation.ButtonPressed += () => presses++;
         Click(navigation);
         Click(navigation);
-        var bank = Set(Make<BankButton>(), "currency", CurrencyType.Teeth);
-        Engine.RunFrame();
-        Click(bank);
-        Assert.Equal((1, true, CurrencyType.Teeth), (presses, Menu.GetBool("OnBankClicked"), flow.MenuStateMachine.BankCurrency));
 
         flow.SelectLevel("Level01");
         SelectMapButton map;
@@ -169,28 +166,35 @@ public class MenuFlowTests : PlayerTest
         map.OnClick();
         string lobbyLevel = null;
         GetSharedGroupData(new GetSharedGroupDataRequest { SharedGroupId = PlayFabManager.Instance.PlayFabId }, r => lobbyLevel = r.Data["level"].Value, null);
-        Assert.Equal((null, "Random map", "Random map", false, true), (MenuFlowController.LevelName, Text(map), lobbyLevel, blocked, Menu.GetBool("OnSelectLevelClicked")));
+        Assert.Equal((1, null, "Random map", "Random map", false, true), (presses, MenuFlowController.LevelName, Text(map), lobbyLevel, blocked, Menu.GetBool("OnSelectLevelClicked")));
     }
 
     [Fact]
-    public void ChooseAndChestRewardStatesTurnPopUpsOnAndOff()
+    public void StatesOpenTheirWindowsCloseThemWhenLeftAndTurnPopUpsOnAndOff()
     {
         var listening = PlayFabListeningController.Instance;
+        BankWindow bank;
+        using (Engine.CreateAssets()) bank = ShopTests.Bank();
         Menu.AddState("Choose", new ChooseWindowState());
+        Menu.AddState("NoAds", Set(Set(new WindowState(), "popUp", true), "prefab", Prefab<NoAdsPopUpWindow>()));
         Menu.AddState("Chest", new GettingChestRewardState());
-        Menu.AddState("Reward");
-        Menu.AddTransition(null, "OnNextClicked", "Chest");
-        Menu.AddTransition(null, "AnimationIsOver", "Reward");
+        Menu.AddState("Bank", Set(new BankWindowState(), "prefab", bank));
+        Menu.AddTransition("Choose", "OnNextClicked", "NoAds");
+        Menu.AddTransition(null, "AnimationIsOver", "Chest");
+        Menu.AddTransition(null, "OnBankClicked", "Bank");
+        Menu.AddTransition(null, "OnBackClicked", "Choose");
+        var button = Set(Make<BankButton>(), "currency", CurrencyType.Tickets);
         listening.CanShowPopUps = false;
-        var seen = new List<bool>();
-        foreach (var step in new Action[] { () => { }, flow.MenuStateMachine.OnNextClicked, flow.MenuStateMachine.SetAnimationIsOverTrigger })
+        var seen = new List<string>();
+        foreach (var step in new Action[] { () => { }, flow.MenuStateMachine.OnNextClicked, flow.MenuStateMachine.SetAnimationIsOverTrigger, () => Click(button), flow.OnBackClicked })
         {
             step();
             Engine.RunFrame();
-            seen.Add(listening.CanShowPopUps);
+            var window = flow.CurrentWindow;
+            seen.Add($"{listening.CanShowPopUps} {Menu.currentStateName} {window?.transform.parent.name} {window?.GetComponentInChildren<Text>()?.text}");
         }
 
-        Assert.Equal(new[] { true, false, true }, seen);
+        Assert.Equal(new[] { "True Choose  ", "True NoAds PopUpWindows ", "False Chest  ", "True Bank ModalWindows 1000 Coins", "True Choose  " }, seen);
     }
 
     [Fact]

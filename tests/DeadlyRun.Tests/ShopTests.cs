@@ -8,7 +8,9 @@ using DeadlyRun.Data;
 using DeadlyRun.Game.Players.Store;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.PlayFabIntegration;
+using DeadlyRun.UI.Windows.Store;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace DeadlyRun.Tests
@@ -20,20 +22,29 @@ namespace DeadlyRun.Tests
         private static void Give(CurrencyType type, int amount) =>
             Profile.Wallet.AddCurrency(type, amount, CurrencyItemType.InApp, "_");
 
-        [Fact]
-        public void SoftCoinsPackPaysTeethForCoinZ()
+        internal static BankWindow Bank()
         {
-            Give(CurrencyType.Teeth, 25);
-            new SoftCoinsPackShopItem { Size = 2 }.Buy();
-            Assert.Equal((5, 520), (Balance(CurrencyType.Teeth), Balance(CurrencyType.CoinZ)));
+            var bank = Make<BankWindow>();
+            return Set(Set(bank, "packs", bank.transform), "packPrefab", new GameObject("Pack", typeof(Text)).AddComponent<Button>());
+        }
+
+        private static string Buy(CurrencyType currency, int size)
+        {
+            var bank = Bank();
+            bank.Init(currency);
+            var pack = bank.GetComponentsInChildren<Button>()[size - 1];
+            pack.onClick.Invoke();
+            return pack.GetComponent<Text>().text;
         }
 
         [Fact]
-        public void TicketsPackPaysCoinZForTickets()
+        public void BankPacksShowTheirPricesAndSellOnlyWhenPaid()
         {
-            Give(CurrencyType.CoinZ, 8000);
-            new TicketsPackShopItem { Size = 4 }.Buy();
-            Assert.Equal((0, 10), (Balance(CurrencyType.CoinZ), Balance(CurrencyType.Tickets)));
+            Give(CurrencyType.Teeth, 25);
+            Give(CurrencyType.CoinZ, 7480);
+            var prices = new[] { Buy(CurrencyType.CoinZ, 2), Buy(CurrencyType.CoinZ, 2), Buy(CurrencyType.Tickets, 4), Buy(CurrencyType.Teeth, 3) };
+            Assert.Equal(new[] { "20 Teeth", "20 Teeth", "8000 Coins", "$5" }, prices);
+            Assert.Equal((5, 0, 10), (Balance(CurrencyType.Teeth), Balance(CurrencyType.CoinZ), Balance(CurrencyType.Tickets)));
         }
 
         [Fact]
@@ -48,9 +59,6 @@ namespace DeadlyRun.Tests
         public async Task HardCoinsPackIsGivenOnlyWhenPaidAndOpensItsBundle()
         {
             var pack = new HardCoinsPackShopItem { Size = 3 };
-            pack.Buy();
-            Assert.Equal(0, Balance(CurrencyType.Teeth));
-
             AppStore.PayNextPurchase(pack.ProductId);
             pack.Buy();
             pack.Buy();
@@ -76,7 +84,6 @@ namespace DeadlyRun.Tests
             Give(CurrencyType.CoinZ, 40);
             Profile.Inventory.UnblockCloth(Cloth(3).Model);
 
-            new SoftCoinsPackShopItem { Size = 1 }.Buy();
             new TicketsPackShopItem { Size = 1 }.Buy();
             Assert.Equal(Wallet.BuyResult.NotEnoughCurrency, Profile.Wallet.BuyReroll());
             Assert.Equal(ItemBoughtResult.NotEnoughCurrency, Profile.Wallet.BuyCloth(3));
