@@ -21,5 +21,6 @@ namespace DeadlyRun.Game.Players
         public void StandUp() => animator.SetTrigger("StandUp");
         public void Prepare() => animator.SetTrigger("Prepare");
         public void Dance() => animator.SetTrigger("Dance");
+        public void Eat() => animator.SetTrigger("Eat");
     }
 }

@@ -69,6 +69,8 @@ namespace DeadlyRun.Game.Players
         {
             Animator = new PlayerAnimator(GetComponentInChildren<Animator>());
             Stomach = new Stomach(StomachCapacity);
+            // The count only rises when an item is eaten.
+            Stomach.StomachFullnessChanged += count => { if (count > 0) Animator.Eat(); };
             ChangeState(new PrepareState());
         }
 
