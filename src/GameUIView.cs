@@ -18,6 +18,7 @@ using DeadlyRun.UI.Windows.Quests;
 using DG.Tweening;
 using JetBrains.Annotations;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Race-screen view: countdowns, finish places, HUD switching, weapon buttons, pause and exit
@@ -153,11 +154,13 @@ public class GameUIView : MonoBehaviour
 	{
 		if (player.IsControlledByLocalPlayer)
 		{
-			UIBuilder.CreateWindow<Window>(
+			var fadedBack = UIBuilder.CreateWindow<Window>(
 							fadedBackPrefab,
-							"ModalWindows")
-					.GetComponent<CanvasGroup>()
+							"ModalWindows");
+			fadedBack.GetComponent<CanvasGroup>()
 					.alpha = 1;
+			// A tap on the finish screen takes the player back to the menu.
+			fadedBack.GetComponent<Button>().onClick.AddListener(MenuFlowController.Instance.MenuStateMachine.OnRaceComplete);
 
 			foreach (var entry in entries)
 			{

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.States;
+using DeadlyRun.UI.Game;
 using UnityEngine;
 using UnityEngine.Analytics;
 
@@ -32,6 +33,7 @@ public class HeatmapCollector : MonoBehaviour
             return;
         }
 
+        currentSceneName = GameSceneController.Instance.LoadedLevel;
         player.PlayerJumped += PlayerOnPlayerJumped;
         player.OnFall += PlayerOnFall;
         player.Respawning += PlayerOnRespawning;

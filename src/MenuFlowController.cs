@@ -26,6 +26,9 @@ public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
     /// <summary>The chosen level; null or empty means a random map.</summary>
     public static string LevelName { get; private set; }
 
+    /// <summary>The level whose scene the last matchmaking loaded.</summary>
+    public string LoadedLevel { get; private set; }
+
     /// <summary>The last opened window that is still open, or null.</summary>
     public Window CurrentWindow
     {
@@ -79,6 +82,7 @@ public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
             (application, levelName) =>
             {
                 startingRace = false;
+                LoadedLevel = levelName;
                 SceneManager.LoadScene(Levels.IndexOf(levelName) + 1);
             },
             error =>

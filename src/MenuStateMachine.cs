@@ -5,6 +5,7 @@ using DeadlyRun.Menu.Controllers;
 using DeadlyRun.PlayFabIntegration.Lobby;
 using DeadlyRun.Utils;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The menu's navigation over its Animator: each call sets the trigger of its name (SetAnimationIsOverTrigger
@@ -64,7 +65,12 @@ public class MenuStateMachine
 
     public void OnExitClicked() => Set(nameof(OnExitClicked));
 
-    public void OnRaceComplete() => Set(nameof(OnRaceComplete));
+    /// <summary>Back from the race: the menu scene loads again.</summary>
+    public void OnRaceComplete()
+    {
+        Set(nameof(OnRaceComplete));
+        SceneManager.LoadScene(0);
+    }
 
     public void OnSelectLevelClicked() => Set(nameof(OnSelectLevelClicked));
 

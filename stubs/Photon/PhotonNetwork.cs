@@ -104,6 +104,15 @@ public static class PhotonNetwork
         }
     }
 
+    /// <summary>The connection drops: no room and no lobby, and OnDisconnectedFromPhoton comes next.</summary>
+    internal static void Drop()
+    {
+        room?.players.Remove(playerName);
+        room = null;
+        insideLobby = false;
+        Answer(() => Send("OnDisconnectedFromPhoton"));
+    }
+
     internal static void Reset()
     {
         answers.Clear();

@@ -24,6 +24,9 @@ public static class PhotonServer
         return room;
     }
 
+    /// <summary>The player's connection drops: it is out of its room, and PUN reports the disconnect.</summary>
+    public static void DropConnection() => PhotonNetwork.Drop();
+
     /// <summary>A fresh server, and a fresh client of it.</summary>
     public static void Reset()
     {

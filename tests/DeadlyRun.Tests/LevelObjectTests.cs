@@ -4,8 +4,6 @@ using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.Commands;
 using DeadlyRun.Game.Players.States;
 using DeadlyRun.Tools;
-using DeadlyRun.UI.Controls;
-using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Items;
 using UnityAnalyticsHeatmap;
 using UnityEngine;
@@ -25,17 +23,24 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
-        public void A_respwaner_moves_a_touching_player_to_its_portal_or_the_first_and_logs_when_there_is_none()
+        public void A_respwaner_moves_a_touching_player_to_its_portal_or_the_first_and_logs_when_there_is_none_and_the_heatmap_hears_the_local_player()
         {
-            Make<GameSceneController>().LoadedLevel = "Level 3";
-            var player = Running();
+            Levels();
+            HeatmapEvent.Sent.Clear();
+            var scene = Level(3.3f);
+            var player = scene.LocalPlayer;
             var body = new GameObject("Body", typeof(BoxCollider2D));
             body.transform.SetParent(player.transform);
             var respwaner = Make<Respwaner>();
             void Touch() => respwaner.SendMessage("OnTriggerEnter2D", body.GetComponent<Collider2D>());
 
+            foreach (var racer in Object.FindObjectsOfType<PlayerController>())
+            {
+                racer.HandleCommand(new JumpBeginCommand());
+                racer.Fall(true);
+            }
             Touch();
-            Assert.Contains(Engine.Logs, log => log.Contains("No RespawnPortal for Respwaner in level Level 3"));
+            Assert.Contains(Engine.Logs, log => log.Contains("No RespawnPortal for Respwaner in level " + scene.LoadedLevel));
             Make<RespawnPortal>().transform.position = new Vector3(1f, 2f);
             Touch();
             Assert.Equal(new Vector3(1f, 2f), player.transform.position);
@@ -43,8 +48,10 @@ namespace DeadlyRun.Tests
             respwaner.Portal = Make<RespawnPortal>();
             respwaner.Portal.transform.position = new Vector3(5f, 6f);
             Touch();
-
             Assert.Equal(new Vector3(5f, 6f), player.transform.position);
+            Assert.Equal("Jump Fall Fall Respawning Respawned Respawn Respawning Respawned Respawn", string.Join(" ", HeatmapEvent.Sent.Select(e => e.Name)));
+            Assert.Equal((new Vector3(5f, 6f), true), (HeatmapEvent.Sent[7].Position, HeatmapEvent.Sent[1].Options["obstacle"]));
+            Assert.Contains((string)HeatmapEvent.Sent[7].Options["level"], MenuFlowController.Levels);
         }
 
         [Fact]
@@ -105,29 +112,7 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
-        public void The_heatmap_collector_sends_the_local_players_events_only()
-        {
-            HeatmapEvent.Sent.Clear();
-            var player = Running(Make<InputHandler>());
-            var remote = Running();
-            player.gameObject.AddComponent<HeatmapCollector>();
-            remote.gameObject.AddComponent<HeatmapCollector>();
-            Engine.RunFrame();
-
-            foreach (var racer in new[] { player, remote })
-            {
-                racer.HandleCommand(new JumpBeginCommand());
-                racer.Fall(true);
-                racer.RespawnTo(new Vector3(4f, 0f));
-            }
-
-            Assert.Equal(new[] { "Jump", "Fall", "Fall", "Respawning", "Respawned", "Respawn" }, HeatmapEvent.Sent.Select(e => e.Name));
-            Assert.Equal(true, HeatmapEvent.Sent[1].Options["obstacle"]);
-            Assert.Equal(new Vector3(4f, 0f), HeatmapEvent.Sent[4].Position);
-        }
-
-        [Fact]
-        public void The_fall_and_eat_animations_play_the_players_sounds()
+        public void A_fall_and_an_eaten_item_play_their_animations_and_the_players_sounds()
         {
             var clip = AudioClip.Create("Clip", 100, 1, 100, false);
             var root = new GameObject("Player", typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(PlayerSounds));
@@ -144,7 +129,7 @@ namespace DeadlyRun.Tests
             Engine.RunFrame();
 
             player.Fall(false);
-            animator.SetTrigger("Eat");
+            player.Stomach.Eat();
             Engine.RunFrames(2);
 
             Assert.Equal(new[] { clip }, sources[0].oneShots);

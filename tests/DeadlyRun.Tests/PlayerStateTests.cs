@@ -41,15 +41,15 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
-        public void A_new_player_prepares_then_runs_up_to_its_speed_and_dances_when_told()
+        public void The_levels_racers_prepare_through_the_countdown_then_run_up_to_their_speed_and_dance_when_told()
         {
-            var player = new GameObject("Player", typeof(Animator), typeof(PlayerController)).GetComponent<PlayerController>();
+            Levels();
+            var player = Level(3f).LocalPlayer;
             Assert.Equal(StateType.PrepareState, State(player));
             Assert.True(Triggered(player, "Prepare"));
             player.Values.Acceleration = 13f;
 
-            player.HandleCommand(new RunCommand());
-            Engine.RunSeconds(0.25f);
+            Engine.RunSeconds(0.33f);
             Assert.Equal(3.25f, player.CurrentHorizontalSpeed, 3);
             Engine.RunSeconds(1f);
             Assert.Equal(player.Values.Speed, player.CurrentHorizontalSpeed);

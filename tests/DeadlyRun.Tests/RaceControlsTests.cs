@@ -13,36 +13,34 @@ namespace DeadlyRun.Tests
 {
     public class RaceControlsTests : RacerTest
     {
-        /// <summary>A race scene's jump button: its input, its press handler and the art it punches.</summary>
-        private static (InputHandler input, PressUnpressHandler press, GameObject art) JumpButton()
-        {
-            var parts = (Make<InputHandler>(), Make<PressUnpressHandler>(), new GameObject("Art"));
-            Make<GameSceneController>();
-            using (Engine.BuildScene())
-            {
-                Set(Set(Set(Make<JumpButton>(), "inputHandler", parts.Item1), "longPress", parts.Item2), "buttonArt", parts.Item3);
-            }
+        public RaceControlsTests() => Levels();
 
-            return parts;
+        /// <summary>The level's jump button: its input (the local player's), its press handler and the art it punches.</summary>
+        private static (InputHandler input, PressUnpressHandler press, GameObject art) JumpButton(GameSceneController scene)
+        {
+            var button = Part<JumpButton>(scene.GameUi, "jumpButton");
+            return (Part<InputHandler>(button, "inputHandler"), Part<PressUnpressHandler>(button, "longPress"), Part<GameObject>(button, "buttonArt"));
         }
 
         [Fact]
         public void Pressing_the_jump_button_jumps_the_local_player_and_the_button_punches()
         {
-            var (input, press, art) = JumpButton();
-            var player = GameSceneController.Instance.LocalPlayer = Running(input);
+            var scene = Level(3.3f);
+            var (_, press, art) = JumpButton(scene);
 
             press.OnPointerDown(null);
-            Engine.RunFrames(2);
+            Engine.RunFrame();
 
-            Assert.Equal(StateType.JumpState, player.CurrentState.StateType);
+            Assert.Equal(StateType.JumpState, scene.LocalPlayer.CurrentState.StateType);
             Assert.True(art.transform.localPosition.y < 0f);
         }
 
         [Fact]
         public void The_jump_button_and_Space_hand_out_commands_once_each_the_latest_only()
         {
-            var (input, press, _) = JumpButton();
+            var scene = Level(0.15f);
+            Set(scene.LocalPlayer, "commandHandler", null);
+            var (input, press, _) = JumpButton(scene);
 
             press.OnPointerDown(null);
             Assert.IsType<JumpBeginCommand>(input.HandleInput());
@@ -62,18 +60,19 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
-        public void The_run_button_slides_in_with_food_out_while_eating_is_blocked_and_a_click_empties_the_stomach()
+        public void Eating_fills_the_stomach_indicator_and_slides_the_run_button_in_whose_click_boosts_and_slides_it_out_while_eating_is_blocked()
         {
-            var player = Running();
-            var button = new GameObject("RunButton", typeof(RectTransform)).AddComponent<RunButton>();
-            Set(button, "brainAnimator", Make<Animator>());
-            Engine.RunFrame();
-            button.Subscribe(player);
+            var scene = Level(3.3f);
+            var player = scene.LocalPlayer;
+            var button = Part<RunButton>(scene.GameUi, "runButton");
+            var indicator = Get(scene.GameUi, "stomachIndicator");
             float X() => button.transform.localPosition.x;
 
             player.Stomach.Eat();
-            Engine.RunSeconds(1f);
+            Engine.RunSeconds(1.1f);
             Assert.Equal(0f, X());
+            Assert.Equal(1f / 3f, Part<Image>(indicator, "liquid").fillAmount, 3);
+            Assert.Equal(-0.5f, Part<Image>(indicator, "liquidEdge").rectTransform.anchoredPosition.y, 3);
             button.OnClick();
             Engine.RunSeconds(1.5f);
             Assert.Equal(0, player.Stomach.Count);
@@ -82,27 +81,6 @@ namespace DeadlyRun.Tests
             Engine.RunSeconds(1f);
 
             Assert.Equal(0f, X());
-        }
-
-        [Fact]
-        public void The_stomach_indicator_fills_with_the_stomach()
-        {
-            var player = Running();
-            var indicator = Make<StomachIndicator>();
-            var liquid = new GameObject("Liquid", typeof(RectTransform)).AddComponent<Image>();
-            var edge = new GameObject("Edge", typeof(RectTransform)).AddComponent<Image>();
-            liquid.sprite = Sprite.Create(new Texture2D(100, 300), new Rect(0, 0, 100, 300), new Vector2(0.5f, 0.5f));
-            Set(indicator, "liquid", liquid);
-            Set(indicator, "liquidEdge", edge);
-            Set(indicator, "content", new GameObject("Content").transform);
-            indicator.Subscribe(player);
-
-            player.Stomach.Eat();
-            player.Stomach.Eat();
-            Engine.RunSeconds(1.1f);
-
-            Assert.Equal(2f / 3f, liquid.fillAmount, 3);
-            Assert.Equal(0.5f, edge.rectTransform.anchoredPosition.y, 3);
         }
 
         [Fact]

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using DeadlyRun.Controllers;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Game;
 using static DeadlyRun.Game.Items.PlayerItems.PlayerItemType;
 using DeadlyRun.Game.Items.Weapons;
 using DeadlyRun.Game.Players;
+using DeadlyRun.Game.Players.States;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.PlayFabIntegration;
 using DeadlyRun.Quests;
@@ -16,7 +15,6 @@ using DeadlyRun.UI;
 using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Controls;
 using DeadlyRun.UI.Game;
-using DeadlyRun.UI.Game.Hitlist;
 using DeadlyRun.UI.Game.Hitlist.HitEvents;
 using DeadlyRun.UI.Windows.Abstract;
 using DeadlyRun.UI.Windows.Quests;
@@ -26,153 +24,83 @@ using Xunit;
 
 namespace DeadlyRun.Tests;
 
-/// <summary>The race screen in a race scene, for a player with a fresh profile.</summary>
-public class RaceHudTests : PlayerTest
+/// <summary>The race screen in a level scene, for a player with a fresh profile.</summary>
+public class RaceHudTests : RacerTest
 {
-    private readonly GameSceneController scene;
-    private readonly Animator menu;
+    private readonly MenuFlowController flow;
     private readonly List<string> seen = new();
 
-    public RaceHudTests()
-    {
-        using (Engine.BuildScene())
-        {
-            menu = Make<MenuFlowController>().GetComponent<Animator>();
-            Make<MenuSceneController>().GameMode = new ArenaMode();
-            Set(Make<UIBuilder>(), "backgroundButton", Asset<Image>().gameObject.AddComponent<Button>());
-            foreach (var parent in new[] { "ModalWindows", "PopUpWindows", "PauseBack", "ErrorCanvas" }) new GameObject(parent);
-            scene = Make<GameSceneController>();
-            Wire(Make<HUDTimeLine>());
-            new GameObject("Referee", typeof(Animator), typeof(Referee));
-        }
-    }
+    public RaceHudTests() => flow = Levels();
 
     private class Rocket : MonoBehaviour, ITargetedWeapon { }
 
-    /// <summary>The race screen as the scene file holds it.</summary>
-    private GameUIView View()
-    {
-        GameUIView view;
-        using (Engine.BuildScene())
-        {
-            view = Make<GameUIView>();
-            Set(view, "warningSignPrefab", Asset<WarningSign>().gameObject);
-            Set(view, "QuestPopUpPrefab", Asset<QuestPopUpWindow>().gameObject);
-            Set(view, "levelIndicator", Asset<LevelIndicator>());
-            var row = Asset<Text>();
-            using (Engine.CreateAssets()) new GameObject("Icon", typeof(Image)).transform.SetParent(row.transform);
-            Set(view, "hitList", Set(Make<HitList>(), "rowPrefab", row));
-            Wire(view);
-            Set(Part<Hud>(view, "raceHud"), "hudType", HudType.Race);
-            Set(Part<Hud>(view, "mainHud"), "hudType", HudType.Main);
-            Part<Hud>(view, "boostersHud").gameObject.SetActive(false);
-        }
-        Set(scene, "gameUi", view);
-        Engine.RunFrame();
-        return view;
-    }
-
-    private static T Asset<T>() where T : Component
-    {
-        using (Engine.CreateAssets()) return Wire(Make<T>());
-    }
-
-    private static T Part<T>(object owner, string field) => (T)Get(owner, field);
+    private static GameUIView View() => Level(0.15f).GameUi;
 
     private static bool Shown(object owner, string part) => (Get(owner, part) as GameObject ?? Part<Component>(owner, part).gameObject).activeSelf;
 
     private static void Click(Component button) => button.GetComponent<Button>().onClick.Invoke();
 
-    /// <summary>Gives each empty serialized reference a part of its own; prefabs and windows are assets.</summary>
-    private static T Wire<T>(T component) where T : Component
-    {
-        for (var t = component.GetType(); t.Assembly == typeof(GameUIView).Assembly; t = t.BaseType)
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.GetValue(component) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
-                var (type, asset) = (f.FieldType, f.Name.EndsWith("Prefab") || typeof(Window).IsAssignableFrom(f.FieldType));
-                using var scope = asset ? Engine.CreateAssets() : null;
-                GameObject Part(string name, bool active = true)
-                {
-                    var go = new GameObject(name, typeof(CanvasGroup));
-                    go.transform.SetParent(asset ? null : component.transform, false);
-                    go.SetActive(active);
-                    return go;
-                }
-                f.SetValue(component, type == typeof(List<GameObject>) ? Enumerable.Range(0, 3).Select(i => Part(f.Name + i, false)).ToList()
-                    : type == typeof(List<Sprite>) ? Enumerable.Range(0, 7).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToList()
-                    : type == typeof(GameObject) ? Part(f.Name)
-                    : typeof(Component).IsAssignableFrom(type) && Part(f.Name) is var go ? Wire(go.GetComponent(type) ?? go.AddComponent(type))
-                    : null);
-            }
-        return component;
-    }
-
     [Fact]
-    public void RaceHudCountsDownSwitchesHudsAndShowsThePlacesOnceThePlayerFinishes()
+    public void ARaceFromTheMenuCountsDownShowsThePlacesAndALostConnectionAndATapLeadsBackToTheMenuWhereTheNextRaceMatches()
     {
-        var view = View();
-        scene.Race = new Race();
-        view.StartNetworkCountdown(10);
-        Engine.RunSeconds(1.5f);
-        Assert.Equal("9", Part<Text>(Get(view, "networkCountdown"), "label").text);
-        view.StopNetworkCountdown();
-        Assert.False(Shown(view, "networkCountdown"));
-
-        view.StartCountdown(5);
+        flow.TryToStartRace(true);
+        Engine.RunSeconds(0.1f);
+        var scene = GameSceneController.Instance;
+        var view = scene.GameUi;
+        var players = UnityEngine.Object.FindObjectsOfType<PlayerController>();
+        var (bob, me, zed) = (players[0], players[1], players[2]);
+        Assert.Equal((PhotonNetwork.room.customProperties["l"], true, me, "0False 1True 2False"), (scene.LoadedLevel, scene.Race is TutorialRace, scene.LocalPlayer,
+            string.Join(" ", UnityEngine.Object.FindObjectsOfType<PlayerSpawner>().Select(s => $"{s.Place}{s.IsActivated}"))));
         var referee = GameObject.Find("Referee").GetComponent<Animator>();
         var label = Part<Text>(Get(view, "preStartCountdown"), "label");
-        foreach (var wait in new[] { 1.9f, 0.2f, 3f })
+        foreach (var wait in new[] { 0.1f, 2f, 1.1f })
         {
             Engine.RunSeconds(wait);
-            seen.Add($"{label.text} {referee.GetBool("Start")} {Shown(view, "preStartCountdown")}");
+            seen.Add($"{label.text} {referee.GetBool("Start")} {Shown(view, "preStartCountdown")} {bob.CurrentState.StateType} {Shown(view, "raceHud")}");
         }
-
-        view.SwitchToRaceHud();
-        Engine.RunSeconds(0.7f);
+        Engine.RunSeconds(1);
+        Assert.Equal(new[] { "3 True True PrepareState False", "1 True True PrepareState False", "1 True False RunState True" }, seen);
         Assert.Equal((true, -494.5f), (Shown(view, "pauseButton"), Part<GameObject>(view, "pauseButton").transform.position.y));
-        foreach (var type in new[] { HudType.Main, HudType.Race, HudType.None })
-        {
-            view.ChangeHud(type);
-            Engine.RunSeconds(0.4f);
-            seen.Add($"{Shown(view, "raceHud")} {Shown(view, "mainHud")}");
-        }
-        Assert.Equal(new[] { "4 False True", "3 True True", "1 True False", "False True", "True False", "False False" }, seen);
 
-        PlayerController Racer(string name)
-        {
-            var player = new GameObject(name, typeof(Animator), typeof(PlayerController), typeof(Skeleton)).GetComponent<PlayerController>();
-            player.Skeleton.Head = new GameObject("Head");
-            return player;
-        }
-        var (bob, me, zed) = (Racer("Bob"), Set(Racer("Me"), "commandHandler", Make<InputHandler>()), Racer("Zed"));
         bob.User = new PlayFabFriend("bob") { fbAvatar = new Texture2D(8, 8) };
-        view.ShowPlayerFinished(bob, 1, TimeSpan.FromSeconds(65.432));
         var window = Part<Component>(view, "placesWindow");
-        Assert.Equal((0, false), (window.GetComponentsInChildren<PlaceEntry>(true).Length, bob.Skeleton.Head.activeSelf));
-        view.ShowPlayerFinished(me, 2, TimeSpan.FromSeconds(70));
-        view.OnExitGameButtonClicked();
-        MenuSceneController.Instance.GameMode = new RaceMode();
-        view.ShowPlayerFinished(zed, 3, TimeSpan.FromSeconds(80));
+        foreach (var racer in new[] { bob, me, zed })
+        {
+            racer.ChangeState(new FinishState());
+            Engine.RunSeconds(0.5f);
+            view.OnExitGameButtonClicked();
+            if (racer == bob) Assert.Equal((0, false), (window.GetComponentsInChildren<PlaceEntry>(true).Length, bob.Skeleton.Head.activeSelf));
+            else MenuSceneController.Instance.GameMode = new RaceMode();
+        }
         // Name, time, marker, avatar, add button, highlight.
-        Assert.Equal(new[] { "Bob 1:05.43 cups0 True True False", $"{Profile.Data.DisplayName} 1:10.00 cups1 False False True", "Zed 1:20.00 numbers2 False False False" },
+        Assert.Equal(new[] { "Bob 0:01.20 cups0 True True False", $"{Profile.Data.DisplayName} 0:01.70 cups1 False False True", "Zed 0:02.20 numbers2 False False False" },
             window.GetComponentsInChildren<PlaceEntry>().Select(r => $"{r.PlayerName.text} {r.PlayerTime.text} "
                 + string.Concat(new[] { "cups", "numbers" }.SelectMany(l => Part<List<GameObject>>(r, l)).Where(m => m.activeSelf).Select(m => m.name))
                 + $" {Shown(r, "fbAvatar")} {Shown(r, "AddButton")} {r.PlayerNameBack.color == r.ColorForLocalPlayer}"));
-        Assert.Equal((true, false, null), (me.Skeleton.Head.activeSelf, Shown(view, "pauseButton"), ExitPopUp()));
+        Assert.Equal((true, false, false, null), (me.Skeleton.Head.activeSelf, Shown(view, "pauseButton"), Shown(view, "raceHud"), ExitPopUp()));
+
+        PhotonServer.DropConnection();
+        Engine.RunFrames(2);
+        Assert.Equal("The connection to the game server was lost", GameObject.Find("ErrorCanvas").GetComponentInChildren<Text>().text);
+        Click(GameObject.Find("ModalWindows").GetComponentInChildren<Window>());
+        Engine.RunFrame();
+        Assert.True(GameObject.Find("Menu") && flow.GetComponent<Animator>().GetBool("OnRaceComplete"));
+        flow.TryToStartRace(true);
+        Engine.RunSeconds(0.1f);
+        Assert.Equal(PhotonNetwork.room.customProperties["l"], GameSceneController.Instance.LoadedLevel);
     }
 
     private static ExitWindow ExitPopUp() => UnityEngine.Object.FindObjectOfType<ExitWindow>();
 
     [Fact]
-    public void ExitPopUpCancelsClosesAndLeavesTheRace()
+    public void ExitPopUpCancelsClosesAndLeavesTheTutorialRaceThenTheRaceForTheMenu()
     {
-        var view = View();
-        var close = new GameObject("Close", typeof(Button), typeof(CloseExitWindowButton));
         var trigger = Make<TutorialTrigger>();
-        foreach (var race in new[] { new Race(), new TutorialRace() })
+        UnityEngine.Object.DontDestroyOnLoad(trigger);
+        for (var race = 0; race < 2; race++)
         {
-            scene.Race = race;
+            var view = View();
+            var close = new GameObject("Close", typeof(Button), typeof(CloseExitWindowButton));
             foreach (var shut in new Action[] { () => ExitPopUp().Cancel(), () => Click(close.transform), () => { Time.timeScale = 0; ExitPopUp().Exit(); ExitPopUp().Close(); } })
             {
                 view.OnExitGameButtonClicked();
@@ -182,25 +110,20 @@ public class RaceHudTests : PlayerTest
                 Assert.Null(ExitPopUp());
             }
         }
-        Assert.Equal(new[] { "True False", "False True" }, seen.Distinct());
-        Assert.Equal((1, 1f, true, false, true), (Profile.Quests.RacesFinished, Time.timeScale, menu.GetBool("OnExitClicked") && menu.GetBool("OnRaceComplete"), (bool)trigger, Profile.Tutorial.IsRaceTutorialComplete));
-
-        view.OnErrorOccured("Lost");
-        Assert.Equal("Lost", GameObject.Find("ErrorCanvas").GetComponentInChildren<ErrorWindow>().message);
+        Assert.Equal(new[] { "False True", "True False" }, seen.Distinct());
+        Assert.Equal((1, 1f, true, false, true), (Profile.Quests.RacesFinished, Time.timeScale, flow.GetComponent<Animator>().GetBool("OnExitClicked") && GameObject.Find("Menu"), (bool)trigger, Profile.Tutorial.IsRaceTutorialComplete));
     }
 
     [Fact]
     public void BoostersHudShowsOnlyWhereTheProfileAllowsOutsideTheTutorialRace()
     {
-        var notYet = View();
-        scene.Race = new Race();
-        Engine.RunFrame();
-        Profile.Tutorial.OnBoostersTutorialComplete();
-        var allowed = View();
-        scene.Race = new TutorialRace();
-        var tutorial = View();
-        Assert.Equal(new[] { "False False", "True True", "False True" },
-            new[] { notYet, allowed, tutorial }.Select(v => $"{Shown(v, "boostersHud")} {Shown(v, "pauseButton")}"));
+        foreach (var step in new Action[] { () => { }, Profile.Tutorial.OnRaceTutorialSkip, Profile.Tutorial.OnBoostersTutorialComplete })
+        {
+            step();
+            var view = View();
+            seen.Add($"{Shown(view, "boostersHud")} {Shown(view, "pauseButton")}");
+        }
+        Assert.Equal(new[] { "False False", "False True", "True True" }, seen);
     }
 
     [Fact]
