@@ -22,7 +22,7 @@ namespace DeadlyRun.UI.Windows.Store
                 var pack = Instantiate(packPrefab, packs);
                 var item = Create(currency, size);
                 pack.GetComponentInChildren<Text>().text = Price(item);
-                pack.onClick.AddListener(() => Create(currency, item.Size).Buy());
+                pack.onClick.AddListener(item.Buy);
             }
         }
 
