@@ -224,15 +224,9 @@ public class MenuFlowTests : PlayerTest
     }
 
     [Fact]
-    public void ErrorWindowShowsItsMessageExitsAndResetsTheAppTenSecondsOnUnlessClosed()
+    public void ErrorWindowShowsItsMessageAndResetsTheAppTenSecondsOn()
     {
         AppController.SoftResetExecuted = false;
-        Time.timeScale = 0.5f;
-        var closed = UIBuilder.CreatePopUpWithBackButton(Prefab<ErrorWindow>());
-        closed.Exit();
-        Engine.RunSeconds(10.1f);
-        Assert.Equal((1f, true, false), (Time.timeScale, Menu.GetBool("OnExitClicked"), closed || AppController.SoftResetExecuted));
-
         var error = UIBuilder.CreatePopUpWithBackButton(Prefab<ErrorWindow>());
         error.message = "Skip";
         Engine.RunFrame();

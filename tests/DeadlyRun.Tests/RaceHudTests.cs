@@ -41,7 +41,7 @@ public class RaceHudTests : RacerTest
     private static void Click(Component button) => button.GetComponent<Button>().onClick.Invoke();
 
     [Fact]
-    public void ARaceFromTheMenuCountsDownShowsThePlacesAndALostConnectionAndATapLeadsBackToTheMenuWhereTheNextRaceMatches()
+    public void ARaceFromTheMenuCountsDownShowsThePlacesAndALostConnectionExitsToTheMenuWhereTheNextRacesMatchAndCountTheFinish()
     {
         flow.TryToStartRace(true);
         Engine.RunSeconds(0.1f);
@@ -82,12 +82,24 @@ public class RaceHudTests : RacerTest
         PhotonServer.DropConnection();
         Engine.RunFrames(2);
         Assert.Equal("The connection to the game server was lost", GameObject.Find("ErrorCanvas").GetComponentInChildren<Text>().text);
-        Click(GameObject.Find("ModalWindows").GetComponentInChildren<Window>());
-        Engine.RunFrame();
-        Assert.True(GameObject.Find("Menu") && flow.GetComponent<Animator>().GetBool("OnRaceComplete"));
-        flow.TryToStartRace(true);
-        Engine.RunSeconds(0.1f);
-        Assert.Equal(PhotonNetwork.room.customProperties["l"], GameSceneController.Instance.LoadedLevel);
+        Time.timeScale = 0.5f;
+        UnityEngine.Object.FindObjectOfType<ErrorWindow>().Exit();
+        Engine.RunSeconds(10.5f);
+        Assert.True(GameObject.Find("Menu") && Time.timeScale == 1 && flow.GetComponent<Animator>().GetBool("OnExitClicked") && !Engine.Logs.Contains("Soft Resetting Application"));
+        seen.Clear();
+        foreach (var place in new[] { 1, 2 })
+        {
+            flow.TryToStartRace(true);
+            Engine.RunSeconds(3.2f);
+            scene = GameSceneController.Instance;
+            foreach (var racer in UnityEngine.Object.FindObjectsOfType<PlayerController>().Skip(2 - place).Take(place)) racer.ChangeState(new FinishState());
+            Engine.RunFrame();
+            Click(GameObject.Find("ModalWindows").GetComponentInChildren<Window>());
+            Engine.RunFrame();
+            Reload().Wait();
+            seen.Add($"{scene.LoadedLevel == (string)PhotonNetwork.room.customProperties["l"]} {scene.Race.GetType().Name} {(bool)GameObject.Find("Menu")} {Profile.Quests.RacesFinished} {Profile.Quests.Wins}");
+        }
+        Assert.Equal(new[] { "True Race True 1 1", "True Race True 2 1" }, seen);
     }
 
     private static ExitWindow ExitPopUp() => UnityEngine.Object.FindObjectOfType<ExitWindow>();

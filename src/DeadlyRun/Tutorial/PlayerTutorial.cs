@@ -41,6 +41,7 @@ namespace DeadlyRun.Tutorial
         public bool IsArenaTutorialAvailable => save.State == TutorialState.Arena;
 
         public void OnRaceTutorialSkip() => Pass(TutorialState.Race);
+        public void OnRaceTutorialComplete() => Pass(TutorialState.Race);
         public void OnChestTutorialComplete() => Pass(TutorialState.Chest);
         public void OnWeponryWindowTutorialComplete() => Pass(TutorialState.Weaponry);
         public void OnCustomizeTutorialComplete() => Pass(TutorialState.Customize);

@@ -17,7 +17,7 @@ namespace DeadlyRun.UI.Game
     /// <summary>
     /// The race scene's controller: the level it loaded, the race, its screen and the player this device controls.
     /// When the scene starts it sets the race up and counts down; then it sends the players running and hands each
-    /// finish to the screen, in finishing order.
+    /// finish to the screen, in finishing order. The local player's finish reaches the profile.
     /// </summary>
     public class GameSceneController : SingletonMonoBehaviour<GameSceneController>
     {
@@ -96,13 +96,22 @@ namespace DeadlyRun.UI.Game
             gameUi.SwitchToRaceHud();
         }
 
-        /// <summary>Hands each player that has just reached FinishState to the screen, with its place and time.</summary>
+        /// <summary>
+        /// Hands each player that has just reached FinishState to the screen, with its place and time. The local
+        /// player's finish passes the tutorial race, or counts any other race with its place, as leaving it does.
+        /// </summary>
         [UsedImplicitly]
         private void Update()
         {
             foreach (var player in players.Where(p => p.CurrentState is FinishState && !finished.Contains(p)).ToList())
             {
                 finished.Add(player);
+                if (player == LocalPlayer)
+                {
+                    if (Race is TutorialRace) Profile.Tutorial.OnRaceTutorialComplete();
+                    else Profile.Quests.FinishRace(finished.Count);
+                }
+
                 gameUi.ShowPlayerFinished(player, finished.Count, TimeSpan.FromSeconds(Time.time - startTime));
             }
         }

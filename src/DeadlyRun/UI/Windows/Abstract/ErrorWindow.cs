@@ -49,6 +49,7 @@ namespace DeadlyRun.UI.Windows.Abstract
                     Time.timeScale = 1f;
                 }
                 MenuFlowController.Instance.MenuStateMachine.OnExitClicked();
+                MenuFlowController.Instance.MenuStateMachine.OnRaceComplete();
                 MenuFlowController.Instance.MenuStateMachine.ResetReturnToLevelSelection();
                 Close();
             }
