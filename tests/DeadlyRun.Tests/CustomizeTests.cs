@@ -7,6 +7,7 @@ using DeadlyRun.Core.Players;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.Wallet;
+using DeadlyRun.Menu.Controllers;
 using DeadlyRun.UI.States;
 using DeadlyRun.UI.Windows.Abstract;
 using GartaVel;
@@ -107,8 +108,13 @@ public class CustomizeTests : PlayerTest
         window.OnTakeOffClicked();
         Assert.Equal(("5", 0), (Worn(), Profile.Wallet[CurrencyType.CoinZ]));
         window.Close();
+        typeof(Profile).GetProperty("Costume").SetValue(null, null);
+        var zombie = Make<Skeleton>();
+        Set(Make<MenuSceneController>(), "zombie", zombie);
+        Engine.RunFrame();
         await Reload();
         Assert.Equal(new[] { 5 }, Profile.Costume.CostumeIds);
+        Assert.Equal(1, zombie.transform.childCount);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Threading.Tasks;
 using DeadlyRun.Analytics;
 using DeadlyRun.Configs;
@@ -20,8 +21,10 @@ namespace DeadlyRun.Tests
         protected PlayerTest()
         {
             PlayerPrefs.DeleteAll();
+            typeof(Profile).GetField("OnLoadComplete", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             AppConfig.LoadFromResouces();
             Make<PlayFabManager>();
+            Engine.RunFrame();
         }
 
         /// <summary>Logs in again with the user name kept on the device, loading the profile from the back end.</summary>

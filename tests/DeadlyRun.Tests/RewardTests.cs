@@ -197,7 +197,7 @@ public class RewardTests : PlayerTest
         var up = Shown();
         Object.DestroyImmediate(indicator.gameObject);
 
-        Assert.Equal(new[] { "Lv. 1 0/100 0 100 Coins,", "Lv. 1 0/100 0.5 100 Coins,", "Lv. 2 0/100 0.25 150 Coins,,Tobasco" }, new[] { start, same, up });
+        Assert.Equal(new[] { "Lv. 1 0/100 0 100 Coins,", "Lv. 1 50/100 0.5 100 Coins,", "Lv. 2 50/200 0.25 150 Coins,,Tobasco" }, new[] { start, same, up });
         Profile.Level.AddExp(500, Src);
         await Reload();
         Assert.Equal((450, 2), (Profile.Wallet[CurrencyType.CoinZ], Profile.Inventory.Keys));

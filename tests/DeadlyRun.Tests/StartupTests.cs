@@ -38,6 +38,7 @@ public class StartupTests : EngineTest
         {
             new GameObject("AppController", typeof(AppController));
             new GameObject("PlayFabListeningController", typeof(PlayFabListeningController));
+            new GameObject("PlayFabManager", typeof(PlayFabManager));
             new GameObject("Store", typeof(Store));
             new GameObject("Reporter", typeof(Reporter), typeof(ReporterGUI));
             new GameObject("NoInternetConnectionWindow", typeof(NoInternetConnectionWindow));
@@ -45,7 +46,6 @@ public class StartupTests : EngineTest
             reload = new GameObject("ReloadButton", typeof(Button)).GetComponent<Button>();
             reload.transform.SetParent(canvas.transform, false);
             reload.onClick.AddListener(canvas.GetComponent<ReloadCanvas>().OnButtonClick);
-            new GameObject("PlayFabManager", typeof(PlayFabManager));
         });
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         Engine.RunFrames(2);

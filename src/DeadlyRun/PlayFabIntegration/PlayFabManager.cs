@@ -10,7 +10,8 @@ namespace DeadlyRun.PlayFabIntegration
 {
     /// <summary>
     /// The session with the back end. On start it logs in with the user name kept on the device (a device without
-    /// one gets a new name, and the back end a new player) and loads the profile.
+    /// one gets a new name, and the back end a new player) and loads the profile. It starts once every object of the
+    /// scene has woken, so each has subscribed to LogInFailed whatever the scene's order.
     /// </summary>
     public class PlayFabManager : GameGlobalMonoBehaviour<PlayFabManager>
     {
@@ -20,8 +21,13 @@ namespace DeadlyRun.PlayFabIntegration
         /// <summary>Raised when logging in on start fails.</summary>
         public static event Action LogInFailed;
 
-        protected override async void Init()
+        private async void Start()
         {
+            if (Instance != this)
+            {
+                return;
+            }
+
             try
             {
                 await LogIn();

@@ -18,7 +18,7 @@ namespace DeadlyRun.Menu.Controllers
 
         public GameMode GameMode { get; set; } = new RaceMode();
 
-        /// <summary>The menu's zombie, which the customize window dresses; it wears the saved costume from the menu's start.</summary>
+        /// <summary>The menu's zombie, which the customize window dresses; it wears the saved costume once the profile has loaded.</summary>
         public Skeleton Zombie => zombie;
 
         /// <summary>The choose window's mode buttons: the game mode of the race type, numbered as RaceType numbers it.</summary>
@@ -28,7 +28,22 @@ namespace DeadlyRun.Menu.Controllers
             GameMode = type == RaceType.Arena ? new ArenaMode() : type == RaceType.Friends ? new FriendsMode() : (GameMode)new RaceMode();
         }
 
+        /// <summary>Dresses the zombie on every profile load, and at once if the profile has already loaded.</summary>
         private void Start()
+        {
+            Profile.OnLoadComplete += Dress;
+            if (Profile.Costume != null)
+            {
+                Dress();
+            }
+        }
+
+        private void OnDestroy()
+        {
+            Profile.OnLoadComplete -= Dress;
+        }
+
+        private void Dress()
         {
             foreach (var id in Profile.Costume.CostumeIds)
             {

@@ -65,10 +65,7 @@ namespace DeadlyRun.UI.Components
             Profile.Level.ExpChanged += OnExpChanged;
 
             RefreshLevelText();
-
-            // Exp within the current level: bounds 100..250 and exp 160 show "60/150".
-            expText.text = (expInfo.ExpValue - expInfo.LevelLowerBound) + "/" +
-                           (expInfo.LevelUpperBound - expInfo.LevelLowerBound);
+            RefreshExpText();
 
             FillRewardsForNextLevelPanel();
         }
@@ -163,6 +160,8 @@ namespace DeadlyRun.UI.Components
 
                 FillRewardsForNextLevelPanel();
             }
+
+            RefreshExpText();
         }
 
         /// <summary>
@@ -185,6 +184,12 @@ namespace DeadlyRun.UI.Components
         private void RefreshLevelText()
         {
             levelText.SetLocalizedText("Lv. {0}", level);
+        }
+
+        private void RefreshExpText()
+        {
+            // Exp within the current level: bounds 100..250 and exp 160 show "60/150".
+            expText.text = (expValue - prevLevelValue) + "/" + (nextLevelValue - prevLevelValue);
         }
 
         private float CalculateProgressBarValue()
