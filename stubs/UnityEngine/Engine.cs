@@ -38,6 +38,7 @@ namespace UnityEngine
             pendingScene = null; deferWake = creatingAssets = frame = 0;
             Time.Reset();
             Input.Reset();
+            SceneManagement.SceneManager.Reset();
             Screen.width = 1920; Screen.height = 1080;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
@@ -113,7 +114,11 @@ namespace UnityEngine
                 pendingScene = null;
                 foreach (var o in objects.ToList().Where(o => o && o.transform.parent == null && !o.keepOnLoad)) DestroyNow(o);
                 Time.timeSinceLevelLoad = 0;
-                if (scenes.TryGetValue(index, out var build)) using (BuildScene()) build();
+                if (scenes.TryGetValue(index, out var build))
+                {
+                    using (BuildScene()) build();
+                    SceneManagement.SceneManager.Loaded(index);
+                }
                 else Debug.LogError($"Scene {index} couldn't be loaded because it has not been added to the build settings");
             }
         }

@@ -164,9 +164,23 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+    public struct Scene
+    {
+        public int buildIndex { get; internal set; }
+    }
+
+    public enum LoadSceneMode { Single, Additive }
+
     public static class SceneManager
     {
+        /// <summary>Raised once a loaded scene's objects have woken, before they start.</summary>
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
         /// <summary>Loads the scene the host registered for the index at the end of the frame.</summary>
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestScene(sceneBuildIndex);
+
+        internal static void Loaded(int index) => sceneLoaded?.Invoke(new Scene { buildIndex = index }, LoadSceneMode.Single);
+
+        internal static void Reset() => sceneLoaded = null;
     }
 }

@@ -115,6 +115,10 @@ public class CustomizeTests : PlayerTest
         await Reload();
         Assert.Equal(new[] { 5 }, Profile.Costume.CostumeIds);
         Assert.Equal(1, zombie.transform.childCount);
+        Engine.RegisterScene(0, () => Set(Make<MenuSceneController>(), "zombie", zombie = Make<Skeleton>()));
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+        Engine.RunFrames(2);
+        Assert.Equal((zombie, 1), (MenuSceneController.Instance.Zombie, zombie.transform.childCount));
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Threading.Tasks;
 using DeadlyRun.Analytics;
 using DeadlyRun.Configs;
@@ -21,7 +20,6 @@ namespace DeadlyRun.Tests
         protected PlayerTest()
         {
             PlayerPrefs.DeleteAll();
-            typeof(Profile).GetField("OnLoadComplete", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             AppConfig.LoadFromResouces();
             Make<PlayFabManager>();
             Engine.RunFrame();

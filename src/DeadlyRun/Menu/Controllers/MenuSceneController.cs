@@ -4,6 +4,7 @@ using DeadlyRun.Game;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Utils;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace DeadlyRun.Menu.Controllers
 {
@@ -18,7 +19,7 @@ namespace DeadlyRun.Menu.Controllers
 
         public GameMode GameMode { get; set; } = new RaceMode();
 
-        /// <summary>The menu's zombie, which the customize window dresses; it wears the saved costume once the profile has loaded.</summary>
+        /// <summary>The loaded menu scene's zombie, which the customize window dresses; it wears the saved costume once the profile has loaded.</summary>
         public Skeleton Zombie => zombie;
 
         /// <summary>The choose window's mode buttons: the game mode of the race type, numbered as RaceType numbers it.</summary>
@@ -28,19 +29,36 @@ namespace DeadlyRun.Menu.Controllers
             GameMode = type == RaceType.Arena ? new ArenaMode() : type == RaceType.Friends ? new FriendsMode() : (GameMode)new RaceMode();
         }
 
-        /// <summary>Dresses the zombie on every profile load, and at once if the profile has already loaded.</summary>
-        private void Start()
+        /// <summary>Dresses the zombie on every profile load, and on every load of the menu scene once the profile has loaded.</summary>
+        protected override void Init()
         {
             Profile.OnLoadComplete += Dress;
-            if (Profile.Costume != null)
-            {
-                Dress();
-            }
+            SceneManager.sceneLoaded += OnSceneLoaded;
         }
 
         private void OnDestroy()
         {
             Profile.OnLoadComplete -= Dress;
+            SceneManager.sceneLoaded -= OnSceneLoaded;
+        }
+
+        /// <summary>The menu scene (scene 0) holds a new zombie each time it loads: that one becomes the menu's zombie.</summary>
+        private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            if (scene.buildIndex != 0)
+            {
+                return;
+            }
+
+            if (!zombie)
+            {
+                zombie = FindObjectOfType<Skeleton>();
+            }
+
+            if (Profile.Costume != null)
+            {
+                Dress();
+            }
         }
 
         private void Dress()
