@@ -58,13 +58,13 @@ public static class PhotonNetwork
         });
     }
 
-    /// <summary>Joins the room of that name, which must exist and have space; closed and invisible ones too.</summary>
+    /// <summary>Joins the room of that name, which must exist, be open and have space; invisible ones too.</summary>
     public static bool JoinRoom(string roomName)
     {
         return insideLobby && Answer(() =>
         {
             var found = PhotonServer.Rooms.Find(r => r.name == roomName);
-            if (found == null || !found.HasSpace) Fail("OnPhotonJoinRoomFailed", 32758, "Game does not exist or is full");
+            if (found == null || !found.open || !found.HasSpace) Fail("OnPhotonJoinRoomFailed", 32758, "Game does not exist, is closed or is full");
             else Enter(found);
         });
     }

@@ -56,7 +56,7 @@ public class MatchMakingTests : PlayerTest
     [InlineData(RaceType.Multi, "r", null, true, "L2")]
     [InlineData(RaceType.Arena, "a", "L3", true, "L3")]
     [InlineData(RaceType.Arena, "a", "L9", false, "L9")]
-    public void OnlineJoinsAnOpenRoomOfItsTypeAndLevelOrCreatesAClosedOne(RaceType type, string letter, string strLevel, bool joins, string expected)
+    public void OnlineJoinsAnOpenRoomOfItsTypeAndLevelOrCreatesAnOpenOne(RaceType type, string letter, string strLevel, bool joins, string expected)
     {
         PhotonServer.AddRoom("closed", Props(letter, "L2"), open: false);
         PhotonServer.AddRoom("other type", Props("x", "L2"));
@@ -64,17 +64,17 @@ public class MatchMakingTests : PlayerTest
         PhotonServer.AddRoom("L3 room", Props(letter, "L3"));
         Make(type, strLevel);
         var room = PhotonNetwork.room;
-        Assert.Equal((expected, room.name, letter, expected, joins, joins ? 2 : 1),
-            (level, Profile.Data.LastRoomName, room.customProperties["t"], room.customProperties["l"], room.open, room.playerCount));
+        Assert.Equal((expected, room.name, letter, expected, true, joins ? 2 : 1),
+            (level, Profile.Data.LastRoomName, room.customProperties["t"], room.customProperties["l"], room.open && room.visible, room.playerCount));
     }
 
     [Fact]
-    public void FriendsHostCreatesAClosedRoomAndTellsItsLobby()
+    public void FriendsHostCreatesAHiddenRoomAndTellsItsLobby()
     {
         PlayWithFriends();
         Make(RaceType.Friends);
         var room = PhotonNetwork.room;
-        Assert.Equal((room.name, 16, false, false, "r", level), (PlayFabLobbyController.Instance.Own.roomName, room.name.Length, room.open,
+        Assert.Equal((room.name, 16, true, false, "r", level), (PlayFabLobbyController.Instance.Own.roomName, room.name.Length, room.open,
             room.visible, room.customProperties["t"], room.customProperties["l"]));
         Assert.Contains(level, Levels);
         Assert.Null(Profile.Data.LastRoomName);
@@ -84,7 +84,7 @@ public class MatchMakingTests : PlayerTest
     public void FriendsGuestJoinsTheHostsRoom()
     {
         PlayWithFriends();
-        PhotonServer.AddRoom("HOSTROOM", Props("r", "L2"), false, false);
+        PhotonServer.AddRoom("HOSTROOM", Props("r", "L2"), visible: false);
         PlayFabLobbyController.Instance.Join(AsPlayer("host" + Guid.NewGuid(), id =>
         {
             CreateSharedGroup(new CreateSharedGroupRequest { SharedGroupId = id }, null, null);

@@ -372,7 +372,7 @@ public class MenuFlowTests : PlayerTest
         GetSharedGroupData(new GetSharedGroupDataRequest { SharedGroupId = hosts[0], GetMembers = true }, r => invited = r.Members.Contains(PlayFabManager.Instance.PlayFabId), null);
         Assert.Equal((false, false, 2), (panels[0] || panels[1], invited, PlayFabLobbyController.Instance.Foreign.Players.Count));
 
-        PhotonServer.AddRoom("R", new ExitGames.Client.Photon.Hashtable { { "t", "r" }, { "l", "Level2" } }, false, false);
+        PhotonServer.AddRoom("R", new ExitGames.Client.Photon.Hashtable { { "t", "r" }, { "l", "Level2" } }, visible: false);
         AsPlayer(names[1], id => UpdateSharedGroupData(new UpdateSharedGroupDataRequest { SharedGroupId = id, Data = new Dictionary<string, string> { { "room", "R" } } }, null, null));
         Engine.RunSeconds(2);
         var counted = countdown.text;

@@ -183,12 +183,12 @@ namespace DeadlyRun.Game
 
                         // Friends rooms are tagged "r", the same as Multi.
                         property.Add("t", "r");
-                        // A closed, invisible room can only be reached by name, and the random
+                        // An open, invisible room can only be reached by name, and the random
                         // name is passed to the lobby for the guests.
                         var options = new RoomOptions
                         {
                             customRoomProperties = property,
-                            isOpen = false,
+                            isOpen = true,
                             isVisible = false,
                             maxPlayers = 4,
                             customRoomPropertiesForLobby = new[] {"t", "l"}
@@ -254,8 +254,8 @@ namespace DeadlyRun.Game
             PhotonNetwork.autoCleanUpPlayerObjects = false;
             var roomOptions = new RoomOptions
             {
-                isOpen = false,
-                isVisible = false,
+                isOpen = true,
+                isVisible = true,
                 customRoomPropertiesForLobby = new[] {"t", "l"},
                 maxPlayers = 4,
                 customRoomProperties = new Hashtable()

@@ -50,8 +50,8 @@ namespace DeadlyRun.PlayFabIntegration
 
         /// <summary>
         /// Rebuilds Top and Neighbors from the "Experience" statistic. Entries are resolved one at
-        /// a time, so each list is filled in rank order. A failed service request surfaces as an
-        /// exception from this task.
+        /// a time, so each list is filled in rank order, and LeaderboardUpdated then gets Top. A
+        /// failed service request surfaces as an exception from this task.
         /// </summary>
         public async Task AsyncUpdateLeaderboard()
         {
@@ -90,9 +90,10 @@ namespace DeadlyRun.PlayFabIntegration
                 }
                 var top20 = await GetUserAround();
                 neighbors = new List<PlayFabFriend>();
-                // The window starts 4 entries before the player in the returned list. A player at
-                // index 4 gives a start of 0, so all returned entries are shown.
-                int idx = top20.IndexOf(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId) - 4;
+                // The window starts 4 entries before the player in the returned list, and at the
+                // list's first entry at the latest. A player at index 4, below it or missing gives
+                // a start of 0, so all returned entries are shown.
+                int idx = Mathf.Max(0, top20.IndexOf(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId) - 4);
                 var startPosition = idx;
                 for (int i = idx; i < top20.Count; i++)
                 {
@@ -104,6 +105,7 @@ namespace DeadlyRun.PlayFabIntegration
                 // entry in Neighbors, e.g. 40 + 0 = 40.
                 neighborsStartPosition += startPosition;
             }
+            LeaderboardUpdated(top);
         }
 
         private async Task<List<string>> GetTop18()
@@ -139,8 +141,9 @@ namespace DeadlyRun.PlayFabIntegration
                                                             (GetLeaderboardAroundPlayerResult result) =>
                                                             {
                                                                 // This is set before SetResult so the value is in
-                                                                // place when the awaiting caller resumes.
-                                                                neighborsStartPosition = result.Leaderboard[0].Position;
+                                                                // place when the awaiting caller resumes. An empty
+                                                                // list starts at 0.
+                                                                neighborsStartPosition = result.Leaderboard.Count > 0 ? result.Leaderboard[0].Position : 0;
                                                                 tcs.SetResult(result.Leaderboard.Select(x => x.PlayFabId).ToList());
                                                             },
                                                             (PlayFabError error) => tcs.SetException(new System.Exception(error.ErrorMessage))
