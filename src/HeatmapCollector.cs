@@ -17,7 +17,6 @@ public class HeatmapCollector : MonoBehaviour
     // Use this for initialization
     private void Start ()
     {
-        Destroy(this);
         player = GetComponent<PlayerController>();
         if (!player)
         {
@@ -37,6 +36,18 @@ public class HeatmapCollector : MonoBehaviour
         player.PlayerJumped += PlayerOnPlayerJumped;
         player.OnFall += PlayerOnFall;
         player.Respawning += PlayerOnRespawning;
+    }
+
+    private void OnDestroy()
+    {
+        if (!player)
+        {
+            return;
+        }
+
+        player.PlayerJumped -= PlayerOnPlayerJumped;
+        player.OnFall -= PlayerOnFall;
+        player.Respawning -= PlayerOnRespawning;
     }
 
     private void PlayerOnRespawning(Vector3 from, Vector3 to)

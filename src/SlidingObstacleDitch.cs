@@ -14,7 +14,7 @@ public class SlidingObstacleDitch : MonoBehaviour
 	private void Start()
 	{
 		minWidth = leftPart.sprite.bounds.size.x*leftPart.transform.lossyScale.x +
-					rightPart.bounds.size.x*rightPart.transform.lossyScale.x;
+					rightPart.sprite.bounds.size.x*rightPart.transform.lossyScale.x;
 	}
 
 	/// <summary>

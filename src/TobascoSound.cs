@@ -10,13 +10,20 @@ public class TobascoSound : MonoBehaviour
 	[EditorAssigned]
 	[SerializeField] private AudioSource continuousSound;
 
+	/// <summary>The loop's volume as set in the editor, which the fade-out leaves at zero.</summary>
+	private float targetVolume;
+
+	private void Awake()
+	{
+		targetVolume = continuousSound.volume;
+	}
+
 	public void PlayStart()
 	{
 		startSound.Play();
 
 		// Fades in after 0.3 s, then fades out from 2.3 s to 2.8 s.
 		var delay = 0.3f;
-		var targetVolume = continuousSound.volume;
 
 		DOVirtual.Float(0, targetVolume,
 						0.2f, value =>

@@ -49,9 +49,9 @@ namespace DeadlyRun.Tests
             respwaner.Portal.transform.position = new Vector3(5f, 6f);
             Touch();
             Assert.Equal(new Vector3(5f, 6f), player.transform.position);
-            Assert.Equal("Jump Fall Fall Respawning Respawned Respawn Respawning Respawned Respawn", string.Join(" ", HeatmapEvent.Sent.Select(e => e.Name)));
-            Assert.Equal((new Vector3(5f, 6f), true), (HeatmapEvent.Sent[7].Position, HeatmapEvent.Sent[1].Options["obstacle"]));
-            Assert.Contains((string)HeatmapEvent.Sent[7].Options["level"], MenuFlowController.Levels);
+            Assert.Equal("Run Jump Fall Fall Respawning Respawned Respawn Respawning Respawned Respawn", string.Join(" ", HeatmapEvent.Sent.Select(e => e.Name)));
+            Assert.Equal((new Vector3(5f, 6f), true), (HeatmapEvent.Sent[8].Position, HeatmapEvent.Sent[2].Options["obstacle"]));
+            Assert.Contains((string)HeatmapEvent.Sent[8].Options["level"], MenuFlowController.Levels);
         }
 
         [Fact]
@@ -60,15 +60,15 @@ namespace DeadlyRun.Tests
             var ditch = Make<SlidingObstacleDitch>();
             var left = Part(ditch, "leftPart");
             var middle = Part(ditch, "middlePart");
-            Part(ditch, "rightPart");
+            Part(ditch, "rightPart").transform.localScale = new Vector3(0.5f, 1, 1);
             var slider = Make<MovingItem>();
             var obstacle = Set(Set(Make<SlidingObstacle>(), "ditch", ditch), "slider", slider);
             obstacle.Width = 5f;
             obstacle.Time = 2f;
 
             Engine.RunFrame();
-            Assert.Equal(-1.06f, left.transform.localPosition.x, 3);
-            Assert.Equal(1.06f, middle.transform.localScale.x, 3);
+            Assert.Equal(-1.42f, left.transform.localPosition.x, 3);
+            Assert.Equal(1.42f, middle.transform.localScale.x, 3);
             Assert.Equal(-1.7f, slider.transform.localPosition.x, 3);
             Engine.RunSeconds(2f);
             Assert.Equal(1.7f, slider.transform.localPosition.x, 3);

@@ -18,10 +18,13 @@ public class SoundTests : EngineTest
     private static T Sound<T>(out AudioSource first, out AudioSource second, string firstField = "startSound",
         string secondField = "continuousSound", float volume = 1) where T : MonoBehaviour
     {
-        var sound = Make<T>();
-        Set(sound, firstField, first = Source(sound.gameObject));
+        var go = new GameObject();
+        go.SetActive(false);
+        var sound = go.AddComponent<T>();
+        Set(sound, firstField, first = Source(go));
         second = Source(new GameObject("Loop"), volume);
         if (secondField != null) Set(sound, secondField, second);
+        go.SetActive(true);
         return sound;
     }
 
@@ -85,6 +88,9 @@ public class SoundTests : EngineTest
         Assert.InRange(loop.volume, 0.01f, 0.79f);
         Run(0.5f);
         Assert.Equal(0, loop.volume, 3);
+        sound.PlayStart();
+        Run(1);
+        Assert.Equal(0.8f, loop.volume, 3);
     }
 
     [Fact]

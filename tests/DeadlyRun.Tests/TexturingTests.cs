@@ -77,7 +77,10 @@ public class TexturingTests : EngineTest
         Assert.False(E(0, 1) == E(1, 0) || E(0, 1) == E(0.5f, 1));
         Assert.True(E(0, 1).MergeableWith(E(1.5f, 3)));
         Assert.False(E(0, 1).MergeableWith(E(2.5f, 3)));
-        Assert.Equal("0..3", R(E(0, 1).Merge(E(1.5f, 3))));
+        Edge a = E(0, 1), b = E(1.5f, 3);
+        Assert.Equal("0..3", R(a.Merge(b)));
+        a.XOffset = b.XOffset = 1;
+        Assert.Equal("1..4", R(a.Merge(b)));
     }
 
     [Fact]

@@ -3,10 +3,11 @@ using System.Text;
 
 namespace DeadlyRun.Tools {
     public static class Tools {
-        
+        // One generator for all calls, so calls within one tick don't repeat a time seed.
+        private static readonly System.Random random = new System.Random();
+
         public static string RandomString(int size) {
             StringBuilder builder = new StringBuilder();
-            System.Random random = new System.Random();
             char ch;
             for (int i = 0; i < size; i++) {
                 // Floor(26 * [0,1) + 65) yields codes 65..90, the ASCII letters A-Z. For example,

@@ -90,7 +90,8 @@ namespace DeadlyRun.Levels.Texturing
 
         public Edge Merge(Edge edge)
         {
-            return new Edge(Direction, start, edge.End);
+            // Raw points, with this edge's offsets, so the merged edge is offset as its pieces are.
+            return new Edge(Direction, start, edge.end) { XOffset = XOffset, YOffset = YOffset };
         }
 
 
