@@ -92,8 +92,9 @@ public class CustomizeTests : PlayerTest
         var window = Open(tab: CustomizeWindow.CustomizeTab.Weapons);
         var weapons = (Transform)Get(window, "weaponsContent");
         weapons.GetChild(2).localPosition = Vector3.right;
+        window.OnClothesButtonClick();
         var (hat, shirt) = (Tiles(window)[1], Tiles(window)[2]);
-        Assert.Equal((5, Vector3.left), (weapons.childCount, weapons.position));
+        Assert.Equal((5, Vector3.left, true), (weapons.childCount, weapons.position, ((Component)Get(window, "clothesPanel")).gameObject.activeSelf));
         hat.OnClick();
         window.OnBuyClicked();
         Assert.Equal(("2", false), (Worn(), Cloth(2).Model.IsPurchased));

@@ -59,7 +59,7 @@ public class FaderTests : EngineTest
         var group = fader.GetComponent<CanvasGroup>();
         if (name == "ExitWindowFader") Time.timeScale = 0;
         Engine.RunFrame();
-        for (var round = name is "ExitWindowFader" or "SwapLeftFader" ? 1 : 0; round < 2; round++)
+        for (var round = name == "ExitWindowFader" ? 1 : 0; round < 2; round++)
         {
             fader.FadeIn();
             Engine.RunFrame();

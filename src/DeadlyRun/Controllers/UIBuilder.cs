@@ -44,7 +44,7 @@ namespace DeadlyRun.Controllers {
 
         public static T CreatePopUpWithBackButton<T>(T prefab, bool fade = true, string parent = PopUpWindows)
             where T : Window {
-            return CreateWindowWithBackButton(prefab, parent);
+            return CreateWindowWithBackButton(prefab, parent, fade);
         }
 
         /// <summary>

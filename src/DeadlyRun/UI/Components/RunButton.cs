@@ -161,11 +161,13 @@ namespace DeadlyRun.UI.Components
         [Conditional("UNITY_EDITOR")]
         private void Update()
         {
-            // Left Shift acts as a click.
+#if UNITY_EDITOR
+            // In the editor, Left Shift acts as a click.
             if (Input.GetKeyDown(KeyCode.LeftShift))
             {
                 OnClick();
             }
+#endif
         }
     }
 }

@@ -63,6 +63,8 @@ namespace DeadlyRun.UI.Controls
             // around z for 0.8 s.
             buttonArt.transform.DOPunchPosition(new Vector3(0, -20f), .4f, 10, 1f);
             
+            // A shake still running ends first, so the new one starts and ends upright.
+            transform.DOComplete();
             transform.DOShakeRotation(.8f, Vector3.forward * 3f, 10, 90f);
         }
 

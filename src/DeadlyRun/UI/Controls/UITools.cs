@@ -48,10 +48,12 @@ namespace DeadlyRun.UI.Controls
             using (AndroidJavaClass buffer = new AndroidJavaClass("java.nio.IntBuffer"))
             {
                 // A one-element IntBuffer receives the value written by glGetIntegerv.
-                AndroidJavaObject array = buffer.CallStatic<AndroidJavaObject>("allocate", 1);
-                int GL_MAX_TEXTURE_SIZE = gl.GetStatic<int>("GL_MAX_TEXTURE_SIZE");
-                gl.CallStatic("glGetIntegerv", GL_MAX_TEXTURE_SIZE, array);
-                return array.Call<int>("get", 0);
+                using (AndroidJavaObject array = buffer.CallStatic<AndroidJavaObject>("allocate", 1))
+                {
+                    int GL_MAX_TEXTURE_SIZE = gl.GetStatic<int>("GL_MAX_TEXTURE_SIZE");
+                    gl.CallStatic("glGetIntegerv", GL_MAX_TEXTURE_SIZE, array);
+                    return array.Call<int>("get", 0);
+                }
             }
         }
     }

@@ -33,6 +33,8 @@ namespace DeadlyRun.UI.Faders
         /// </summary>
         protected void SlideTo(Transform transform, float delta = 1000f, Action onFinished = null)
         {
+            // A slide-in still running ends at rest first, so rest is the x restored.
+            transform.DOComplete();
             transform.DOKill();
             float position = transform.localPosition.x;
             transform.DOLocalMoveX(position + delta, 0.2f).SetEase(Ease.InQuart).OnComplete(() =>

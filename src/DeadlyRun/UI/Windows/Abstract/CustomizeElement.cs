@@ -101,6 +101,7 @@ namespace DeadlyRun.UI.Windows.Abstract
             if (clothModel == null)
             {
                 Debug.Log(string.Format("no model for id {0}", Cloth.id));
+                return;
             }
 
             // A price shows only for clothes not yet bought. Premium clothes are priced in premium

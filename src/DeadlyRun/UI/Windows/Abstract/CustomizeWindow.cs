@@ -367,6 +367,7 @@ namespace DeadlyRun.UI.Windows.Abstract
         {
             clothesButton.interactable = false;
             weaponsButton.interactable = true;
+            clothesPanel.gameObject.SetActive(true);
             clothesPanel.FadeIn();
             weaponsPanel.FadeOut();
         }

@@ -136,6 +136,8 @@ namespace DeadlyRun.UI.Windows.Abstract
             rerollButton.HideText();
             lottery.gameObject.SetActive(true);
 
+            // A reroll during a roll replaces its timer.
+            delayedCall?.Kill();
             delayedCall = DOVirtual.DelayedCall(RollTime, StopRolling);
 
             chosen.Clear();
