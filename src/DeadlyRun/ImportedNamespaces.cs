@@ -1,4 +1,4 @@
-// Namespaces the windows, UIBuilder and MatchMaker import that hold none of this fragment's types: an import of a namespace
+// Namespaces the windows, UIBuilder and MatchMaker import that hold none of this project's types: an import of a namespace
 // that doesn't exist is an error, so each is declared here.
 namespace DeadlyRun.Utils.Extensions
 {

@@ -47,7 +47,7 @@ namespace DeadlyRun.Game.Players.States
 
         public override bool EndState(PlayerController player)
         {
-            // The only state shown whose EndState returns false.
+            // The only player state whose EndState returns false.
             return false;
         }
     }
