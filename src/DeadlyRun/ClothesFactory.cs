@@ -23,13 +23,13 @@ namespace DeadlyRun
       var data = clothesConfig.clothes.Find(cd => cd.id == clothId);
       // Resources.Load expects a path without extension, relative to a Resources folder, so
       // ".prefab" is stripped.
-      var prefab = Resources.Load(data.path.Replace(".prefab","")) is { } o ? Object.Instantiate(o) as GameObject : null;
+      var instance = Resources.Load(data.path.Replace(".prefab","")) is { } o ? Object.Instantiate(o) as GameObject : null;
 
-      if (prefab == null) {
+      if (instance == null) {
         Debug.LogError("Cloth not found");
         return null;
       }
-      var cloth = prefab.GetComponent<Cloth>();
+      var cloth = instance.GetComponent<Cloth>();
 
       if (cloth == null) {
         Debug.LogError("No BoneAttachment on cloth");
@@ -53,10 +53,10 @@ namespace DeadlyRun
         return null;
       // The integer Range excludes its maximum. With 3 clothes it picks from -1..2, so there is a
       // 1 in 4 chance of no cloth.
-      var rndId = Random.Range(-1, clothes.Count);
-      if (rndId == -1)
+      var index = Random.Range(-1, clothes.Count);
+      if (index == -1)
         return null;
-      return CreateCloth(clothes[rndId].id);
+      return CreateCloth(clothes[index].id);
     }
   }
 }

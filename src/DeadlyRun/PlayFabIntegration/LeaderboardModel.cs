@@ -64,7 +64,7 @@ namespace DeadlyRun.PlayFabIntegration
             if (top18.Contains(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId))
             {
                 // user is in top (about) 10!
-                int idx = top18.IndexOf(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId) + 1;
+                int rank = top18.IndexOf(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId) + 1;
                 // Neighbors is null while the player is shown inside Top, so readers must check it
                 // for null.
                 neighbors = null;
@@ -72,7 +72,7 @@ namespace DeadlyRun.PlayFabIntegration
                 // Shows at least topCount entries and runs margin entries past the player. For
                 // example, a player at rank 9 gives max(13, 10) = 13 entries, capped by the 18
                 // fetched.
-                for (int i = 0; i < Mathf.Max(idx + margin, topCount); ++i)
+                for (int i = 0; i < Mathf.Max(rank + margin, topCount); ++i)
                 {
                     if (i == top18.Count)
                         break;
@@ -88,16 +88,16 @@ namespace DeadlyRun.PlayFabIntegration
                     var pf = await GetUser(top18[i]);
                     top.Add(pf);
                 }
-                var top20 = await GetUserAround();
+                var around = await GetUserAround();
                 neighbors = new List<PlayFabFriend>();
                 // The window starts 4 entries before the player in the returned list, and at the
                 // list's first entry at the latest. A player at index 4, below it or missing gives
                 // a start of 0, so all returned entries are shown.
-                int idx = Mathf.Max(0, top20.IndexOf(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId) - 4);
+                int idx = Mathf.Max(0, around.IndexOf(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId) - 4);
                 var startPosition = idx;
-                for (int i = idx; i < top20.Count; i++)
+                for (int i = idx; i < around.Count; i++)
                 {
-                    var pf = await GetUser(top20[i]);
+                    var pf = await GetUser(around[i]);
                     neighbors.Add(pf);
                 }
                 // GetUserAround has already set neighborsStartPosition to the position of the

@@ -75,9 +75,9 @@ namespace DeadlyRun.Tools {
             return g.transform.DOScale(new Vector3(size, size), duration).SetLoops(2, LoopType.Yoyo);
         }
 
-        public static T RandomElement<T>(this IList<T> array)
+        public static T RandomElement<T>(this IList<T> list)
         {
-            return array[Random.Range(0, array.Count)];
+            return list[Random.Range(0, list.Count)];
         }
 
         public static List<T> RandomElementsOrDefault<T>(this IList<T> list, int count)
@@ -87,21 +87,21 @@ namespace DeadlyRun.Tools {
 
             // Shuffles a copy so the caller's list keeps its order. Take returns fewer items when
             // the list is shorter than count.
-            var array = new List<T>(list);
+            var copy = new List<T>(list);
 
-            array.Shuffle();
+            copy.Shuffle();
 
-            return array.Take(count).ToList();
+            return copy.Take(count).ToList();
         }
 
-        public static void Shuffle<T>(this IList<T> texts) {
+        public static void Shuffle<T>(this IList<T> list) {
             // Each position swaps with a random one from itself to the end, which gives a uniform
             // permutation. An empty list is left as it is.
-            for (int i = 0; i < texts.Count; i++) {
-                var tmp = texts[i];
-                int rnd = UnityEngine.Random.Range(i, texts.Count);
-                texts[i] = texts[rnd];
-                texts[rnd] = tmp;
+            for (int i = 0; i < list.Count; i++) {
+                var tmp = list[i];
+                int rnd = UnityEngine.Random.Range(i, list.Count);
+                list[i] = list[rnd];
+                list[rnd] = tmp;
             }
         }
 
@@ -145,12 +145,12 @@ namespace DeadlyRun.Tools {
             return msg + "]";
         }
 
-        public static void Shuffle<T>(this T[] texts) {
-            for (int i=0; i<texts.Length; i++) {
-                var tmp = texts[i];
-                int rnd = UnityEngine.Random.Range(i, texts.Length);
-                texts[i] = texts[rnd];
-                texts[rnd] = tmp;
+        public static void Shuffle<T>(this T[] array) {
+            for (int i=0; i<array.Length; i++) {
+                var tmp = array[i];
+                int rnd = UnityEngine.Random.Range(i, array.Length);
+                array[i] = array[rnd];
+                array[rnd] = tmp;
             }
         }
 

@@ -76,8 +76,8 @@ namespace DeadlyRun.Levels.Texturing
         {
             // This is the 2D cross product of the edge vector and the point's offset from Start.
             // It is zero when the three points are collinear.
-            var point = ((x - Start.x) * (End.y - Start.y)) - ((y - Start.y) * (End.x - Start.x));
-            return Math.Abs(point) < 0.01f;
+            var cross = ((x - Start.x) * (End.y - Start.y)) - ((y - Start.y) * (End.x - Start.x));
+            return Math.Abs(cross) < 0.01f;
         }
 
 

@@ -32,11 +32,11 @@ namespace DeadlyRun.Levels.Texturing
                 rootPlatforms.transform.SetParent(rootCluster.transform, false);
                 // Each cluster holds at least one block, so index 0 always exists.
                 rootCluster.transform.position = cluster[0].transform.position;
-                foreach (var blocks in cluster)
+                foreach (var block in cluster)
                 {
                     // Without worldPositionStays set to false, each block keeps its world position
                     // under the new parent.
-                    blocks.transform.SetParent(rootPlatforms.transform);
+                    block.transform.SetParent(rootPlatforms.transform);
                 }
 
                 TextureCluster(cluster, rootTextures);
@@ -140,18 +140,18 @@ namespace DeadlyRun.Levels.Texturing
             }
         }
 
-        private void InsertSprite(string name, Sprite sprite, GameObject root, Vector3 position, Vector2 scale, float additionalWidth = 0)
+        private void InsertSprite(string name, Sprite sprite, GameObject parent, Vector3 position, Vector2 scale, float additionalWidth = 0)
         {
-            InsertSprite(name, sprite, root, position, scale.x, scale.y);
+            InsertSprite(name, sprite, parent, position, scale.x, scale.y);
         }
-        private void InsertSprite(string name, Sprite sprite, GameObject root, Vector3 position, float width = 0, float height = 0, float additionalWidth = 0)
+        private void InsertSprite(string name, Sprite sprite, GameObject parent, Vector3 position, float width = 0, float height = 0, float additionalWidth = 0)
         {
             var go = new GameObject(name);
 
             var image = go.AddComponent<UI.Image>();
             image.sprite = sprite;
 
-            image.transform.SetParent(root.transform, false);
+            image.transform.SetParent(parent.transform, false);
             image.gameObject.transform.Translate(position);
 
             image.SetNativeSize();
@@ -185,13 +185,13 @@ namespace DeadlyRun.Levels.Texturing
 
         private List<Edge> VerticalMerge(List<TexturingBlock> blocks, Direction direction)
         {
-            var horizontalEdges =
+            var verticalEdges =
                 blocks.Where(block => block.HasEdges(direction)).SelectMany(block => block.GetEdges(direction))
                     .ToList();
 
-            var orderedHorizontalEdges = horizontalEdges.OrderBy(edge => edge.Start.x).ThenBy(edge => edge.Start.y).ToList();
+            var orderedVerticalEdges = verticalEdges.OrderBy(edge => edge.Start.x).ThenBy(edge => edge.Start.y).ToList();
 
-            return MergeEdges(orderedHorizontalEdges);
+            return MergeEdges(orderedVerticalEdges);
         }
 
         /// <summary>
