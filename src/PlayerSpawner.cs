@@ -58,15 +58,15 @@ public class PlayerSpawner : Photon.MonoBehaviour
 		}
 	}
 
-	public void SetNumber(int i)
+	public void SetNumber(int place)
 	{
 		// Buffered, so clients joining later still receive the place number.
-		photonView.RPC("SetNumberInternal", PhotonTargets.AllBuffered, i);
+		photonView.RPC("SetNumberInternal", PhotonTargets.AllBuffered, place);
 	}
 
 	[PunRPC]
-	private void SetNumberInternal(int i)
+	private void SetNumberInternal(int place)
 	{
-		Place = i;
+		Place = place;
 	}
 }

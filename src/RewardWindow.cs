@@ -41,19 +41,19 @@ public class RewardWindow : DeadlyRun.UI.Window
         this.rewards = rewards;
         rewards.ForEach(reward =>
         {
-            var _reward = Instantiate(rewardPrefab);
+            var rewardItem = Instantiate(rewardPrefab);
 
-            _reward.transform.SetParent(rewardsParent);
-            _reward.transform.localScale = Vector3.one;
-            rewardItems.Add(_reward);
+            rewardItem.transform.SetParent(rewardsParent);
+            rewardItem.transform.localScale = Vector3.one;
+            rewardItems.Add(rewardItem);
             
-            var basePos = _reward.transform.localPosition;
+            var basePos = rewardItem.transform.localPosition;
             // Sets z to zero and keeps x and y.
-            _reward.transform.localPosition = new Vector3(basePos.x, basePos.y);
+            rewardItem.transform.localPosition = new Vector3(basePos.x, basePos.y);
 
-            _reward.Init(reward, showBottomText: false);
+            rewardItem.Init(reward, showBottomText: false);
 
-            _reward.transform.DOScale(Vector3.zero, 0.5f).From()
+            rewardItem.transform.DOScale(Vector3.zero, 0.5f).From()
                         .SetDelay(UnityEngine.Random.value/3)
                         .SetEase(Ease.OutBack);
         });

@@ -13,12 +13,12 @@ public class SideAppear : MonoBehaviour
     {
         // Items are staggered: the first starts at 0.2 s and each next 0.1 s later.
         float delay = 0.1f;
-        foreach (var transform in toAppear)
+        foreach (var item in toAppear)
         {
             delay += 0.1f;
             // From() slides each item in from two screen widths off to one side. SetUpdate(true)
             // keeps it moving while timeScale is zero.
-            transform.DOBlendableLocalMoveBy(Vector3.right * (FromLeft ? -Screen.width * 2 : Screen.width * 2), 0.5f).SetDelay(delay).SetEase(Ease.OutExpo).From().SetUpdate(true);
+            item.DOBlendableLocalMoveBy(Vector3.right * (FromLeft ? -Screen.width * 2 : Screen.width * 2), 0.5f).SetDelay(delay).SetEase(Ease.OutExpo).From().SetUpdate(true);
         }
     }
 
@@ -29,15 +29,15 @@ public class SideAppear : MonoBehaviour
 
         tutorialHero?.Hide(() => Destroy(tutorialHero.gameObject));
         tutorialHero?.transform.SetParent(transform.parent, true);
-        foreach (var transform in toAppear)
+        foreach (var item in toAppear)
         {
-            if (transform == null) continue;
+            if (item == null) continue;
 
             // Reparented first so the item outlives this object, slides out, then destroys itself.
-            transform.SetParent(this.transform.parent, true);
+            item.SetParent(this.transform.parent, true);
             delay += 0.1f;
-            transform.DOBlendableLocalMoveBy(Vector3.right * (FromLeft ? -Screen.width * 2 : Screen.width * 2), 0.5f).SetDelay(delay)
-                .SetEase(Ease.OutExpo).SetUpdate(true).OnComplete(() => Destroy(transform.gameObject));
+            item.DOBlendableLocalMoveBy(Vector3.right * (FromLeft ? -Screen.width * 2 : Screen.width * 2), 0.5f).SetDelay(delay)
+                .SetEase(Ease.OutExpo).SetUpdate(true).OnComplete(() => Destroy(item.gameObject));
         }
 
         Destroy(gameObject);

@@ -18,20 +18,20 @@ public class SlidingObstacleDitch : MonoBehaviour
 	}
 
 	/// <summary>
-	/// current is half the width beyond the minimum. For example, minWidth 2.88 and Width 4.88 give
+	/// halfExtraWidth is half the width beyond the minimum. For example, minWidth 2.88 and Width 4.88 give
 	/// 1, so the ends sit at -1 and +1.
 	/// </summary>
 	public void Update()
 	{
 		var realWidth = Mathf.Max(minWidth, Width);
-		var current = (realWidth - minWidth)/2;
+		var halfExtraWidth = (realWidth - minWidth)/2;
 
 		// Divides by the parent's world scale so the middle part stretches by the requested width.
-		middlePart.transform.localScale = new Vector3(current/correction/middlePart.transform.parent.lossyScale.x,
+		middlePart.transform.localScale = new Vector3(halfExtraWidth/correction/middlePart.transform.parent.lossyScale.x,
 														middlePart.transform.localScale.y,
 														middlePart.transform.localScale.z);
 
-		leftPart.transform.localPosition = new Vector3(-current, 0, 0);
-		rightPart.transform.localPosition = new Vector3(current, 0, 0);
+		leftPart.transform.localPosition = new Vector3(-halfExtraWidth, 0, 0);
+		rightPart.transform.localPosition = new Vector3(halfExtraWidth, 0, 0);
 	}
 }

@@ -135,8 +135,8 @@ namespace DeadlyRun.UI.Components
 
                 case RewardType.Ticket:
                 {
-                    var popP = UIBuilder.CreatePopUpWithBackButton<RewardPanel>(rewardPopUp);
-                    popP.Init(viewParent,
+                    var panel = UIBuilder.CreatePopUpWithBackButton<RewardPanel>(rewardPopUp);
+                    panel.Init(viewParent,
                         reward.Type,
                         animationDuration,
                         delay,
@@ -152,8 +152,8 @@ namespace DeadlyRun.UI.Components
 
                 case RewardType.Weapon:
                 {
-                    var popP = UIBuilder.CreatePopUpWithBackButton<RewardPanel>(rewardPopUp);
-                    popP.Init(viewParent,
+                    var panel = UIBuilder.CreatePopUpWithBackButton<RewardPanel>(rewardPopUp);
+                    panel.Init(viewParent,
                         reward.Type,
                         animationDuration,
                         delay,

@@ -38,17 +38,17 @@ namespace DeadlyRun.UI.Components
             step = (rect.max.y - rect.min.y)/stomach.Capacity;
         }
 
-        private void OnStomachFullnessChanged(int i)
+        private void OnStomachFullnessChanged(int count)
         {
             var ease = Ease.OutCubic;
 
             // Fill fraction: 2 of 4 gives 0.5.
-            var c3 = (float)i/stomach.Capacity;
+            var fill = (float)count/stomach.Capacity;
 
-            DOTween.To(() => liquid.fillAmount, value => liquid.fillAmount = value, c3, 1f)
+            DOTween.To(() => liquid.fillAmount, value => liquid.fillAmount = value, fill, 1f)
                 .SetEase(ease);
 
-            var newPosition = minY + step*i;
+            var newPosition = minY + step*count;
 
             var anchoredPosition = liquidEdge.GetComponent<RectTransform>().anchoredPosition;
             var x = anchoredPosition.x;

@@ -14,16 +14,16 @@ namespace DeadlyRun.Assets.Source.Localization
 		public void Awake()
 		{
 			label = GetComponent<Text>();
-			var tmp = L10n.Localize(label.text);
+			var localized = L10n.Localize(label.text);
 			// A null result shows the key in brackets, e.g. "Play" becomes "[Play]".
 			// Capitalization only applies to translated text.
-			if (tmp == null)
+			if (localized == null)
 			{
 				label.text = string.Format("[{0}]", label.text);
 			}
 			else
 			{
-				label.text = capitalized ? tmp.ToUpper() : tmp;
+				label.text = capitalized ? localized.ToUpper() : localized;
 			}
 		}
 	}

@@ -35,7 +35,7 @@ namespace DeadlyRun.UI.Windows.Abstract
         {
             this.skeleton = skeleton;
 
-            LoadClothesCorouitine();
+            LoadClothes();
 
             if (startCustomizeTab == CustomizeTab.Weapons)
             {
@@ -79,7 +79,7 @@ namespace DeadlyRun.UI.Windows.Abstract
             weaponsLoaded = true;
         }
 
-        private void LoadClothesCorouitine()
+        private void LoadClothes()
         {
 
             // Clothes without a model are dropped. Default clothes are kept only once opened.
@@ -126,17 +126,17 @@ namespace DeadlyRun.UI.Windows.Abstract
                     toggle.group = toggleGroup;
                     plates.Add(currentPlate);
 
-                    var dotT = Instantiate(dotToggle);
-                    dotT.GetComponent<DotMetaData>().Number = i / itemsPerScreen;
-                    dotT.transform.SetParent(dotTogglesGroup.transform, false);
-                    dotT.group = dotTogglesGroup;
-                    dotToggles.Add(dotT);
+                    var dot = Instantiate(dotToggle);
+                    dot.GetComponent<DotMetaData>().Number = i / itemsPerScreen;
+                    dot.transform.SetParent(dotTogglesGroup.transform, false);
+                    dot.group = dotTogglesGroup;
+                    dotToggles.Add(dot);
 
                     // The first plate and its dot start selected.
                     if (i == 0)
                     {
                         toggle.isOn = true;
-                        dotT.isOn = true;
+                        dot.isOn = true;
                     }
                 }
             }

@@ -262,10 +262,10 @@ namespace DeadlyRun.UI.Windows.Abstract
 
         private void StartRace()
         {
-            bool cant = GameGlobalMonoBehaviour<MenuFlowController>.Instance.TryToStartRace(true);
+            bool started = GameGlobalMonoBehaviour<MenuFlowController>.Instance.TryToStartRace(true);
             // On a false result nothing is handed over, and OnNextClickedActionPerformed is
             // cleared.
-            if (!cant)
+            if (!started)
             {
                 OnNextClickedActionPerformed = false;
                 return;
