@@ -76,8 +76,7 @@ namespace DeadlyRun.PlayFabIntegration
                 {
                     if (i == top18.Count)
                         break;
-                    var pf = await GetUser(top18[i]);
-                    top.Add(pf);
+                    top.Add(await GetUser(top18[i]));
                 }
             }
             else
@@ -85,20 +84,17 @@ namespace DeadlyRun.PlayFabIntegration
                 top = new List<PlayFabFriend>();
                 for (int i = 0; i < topCount && (top18.Count > i); ++i)
                 {
-                    var pf = await GetUser(top18[i]);
-                    top.Add(pf);
+                    top.Add(await GetUser(top18[i]));
                 }
                 var around = await GetUserAround();
                 neighbors = new List<PlayFabFriend>();
-                // The window starts 4 entries before the player in the returned list, and at the
+                // The window starts margin entries before the player in the returned list, and at the
                 // list's first entry at the latest. A player at index 4, below it or missing gives
                 // a start of 0, so all returned entries are shown.
-                int idx = Mathf.Max(0, around.IndexOf(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId) - 4);
-                var startPosition = idx;
-                for (int i = idx; i < around.Count; i++)
+                int startPosition = Mathf.Max(0, around.IndexOf(GameGlobalMonoBehaviour<PlayFabManager>.Instance.PlayFabId) - margin);
+                for (int i = startPosition; i < around.Count; i++)
                 {
-                    var pf = await GetUser(around[i]);
-                    neighbors.Add(pf);
+                    neighbors.Add(await GetUser(around[i]));
                 }
                 // GetUserAround has already set neighborsStartPosition to the position of the
                 // first returned entry. Adding the list offset gives the position of the first
@@ -114,7 +110,7 @@ namespace DeadlyRun.PlayFabIntegration
 
             var request = new GetLeaderboardRequest
             {
-                StatisticName = "Experience",
+                StatisticName = Profile.ExperienceStatistic,
                 MaxResultsCount = 18,
                 StartPosition = 0
             };
@@ -134,7 +130,7 @@ namespace DeadlyRun.PlayFabIntegration
 
             var request = new GetLeaderboardAroundPlayerRequest
             {
-                StatisticName = "Experience",
+                StatisticName = Profile.ExperienceStatistic,
                 MaxResultsCount = 9
             };
             PlayFabClientAPI.GetLeaderboardAroundPlayer(request,
