@@ -55,14 +55,13 @@ public class HeatmapCollector : MonoBehaviour
         // In every heatmap event the z coordinate carries horizontal speed rather than depth.
         var fromVector = new Vector3(from.x, from.y, player.CurrentSpeed.x);
         var toVector = new Vector3(to.x, to.y, player.CurrentSpeed.x);
-        AnalyticsResult result;
         // Two events with the same timestamp mark the respawn move: one at the fall point, one at
         // the destination.
-        result = UnityAnalyticsHeatmap.HeatmapEvent.Send("Respawning", fromVector, Time.timeSinceLevelLoad, new Dictionary<string, object>
+        UnityAnalyticsHeatmap.HeatmapEvent.Send("Respawning", fromVector, Time.timeSinceLevelLoad, new Dictionary<string, object>
         {
             { "level", currentSceneName },
         });
-        result = UnityAnalyticsHeatmap.HeatmapEvent.Send("Respawned", toVector, Time.timeSinceLevelLoad, new Dictionary<string, object>
+        UnityAnalyticsHeatmap.HeatmapEvent.Send("Respawned", toVector, Time.timeSinceLevelLoad, new Dictionary<string, object>
         {
             { "level", currentSceneName },
         });
@@ -72,9 +71,8 @@ public class HeatmapCollector : MonoBehaviour
     private void PlayerOnFall(bool isObstacle)
     {
         var vector = new Vector3(player.transform.position.x, player.transform.position.y, player.CurrentSpeed.x);
-        AnalyticsResult result;
         // The obstacle flag lets obstacle falls be told apart from other falls.
-        result = UnityAnalyticsHeatmap.HeatmapEvent.Send("Fall", vector, Time.timeSinceLevelLoad, new Dictionary<string, object>
+        UnityAnalyticsHeatmap.HeatmapEvent.Send("Fall", vector, Time.timeSinceLevelLoad, new Dictionary<string, object>
         {
             { "level", currentSceneName },
             { "obstacle", isObstacle },
@@ -93,8 +91,7 @@ public class HeatmapCollector : MonoBehaviour
         totalSpeedChangeDelta = 0;
 
         var vector = new Vector3(player.transform.position.x, player.transform.position.y, delta.x);
-        AnalyticsResult result;
-        result = UnityAnalyticsHeatmap.HeatmapEvent.Send("SpeedChange", vector, Time.timeSinceLevelLoad, new Dictionary<string, object>
+        var result = UnityAnalyticsHeatmap.HeatmapEvent.Send("SpeedChange", vector, Time.timeSinceLevelLoad, new Dictionary<string, object>
         {
             { "level", currentSceneName },
         });
@@ -104,8 +101,7 @@ public class HeatmapCollector : MonoBehaviour
     private void PlayerOnPlayerJumped()
     {
         var vector = new Vector3(player.transform.position.x, player.transform.position.y, player.CurrentSpeed.x);
-        AnalyticsResult result;
-        result = UnityAnalyticsHeatmap.HeatmapEvent.Send("Jump", vector, Time.timeSinceLevelLoad, new Dictionary<string, object>
+        var result = UnityAnalyticsHeatmap.HeatmapEvent.Send("Jump", vector, Time.timeSinceLevelLoad, new Dictionary<string, object>
         {
             { "level", currentSceneName },
         });
@@ -129,8 +125,7 @@ public class HeatmapCollector : MonoBehaviour
             // Run uses CurrentHorizontalSpeed for z, while the other events use CurrentSpeed.x.
             var vector = new Vector3(player.transform.position.x, player.transform.position.y,
                 player.CurrentHorizontalSpeed);
-            AnalyticsResult result;
-            result = UnityAnalyticsHeatmap.HeatmapEvent.Send("Run", vector, Time.timeSinceLevelLoad, new Dictionary<string, object>
+            var result = UnityAnalyticsHeatmap.HeatmapEvent.Send("Run", vector, Time.timeSinceLevelLoad, new Dictionary<string, object>
             {
                 { "level", currentSceneName },
             });

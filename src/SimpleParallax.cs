@@ -32,7 +32,7 @@ public class SimpleParallax : MonoBehaviour
 			{
 				firstItem = this;
 
-				var newItem = Instantiate(gameObject, transform.position, Quaternion.identity) as GameObject;
+				var newItem = Instantiate(gameObject, transform.position, Quaternion.identity);
 				secondItem = newItem.GetComponent<SimpleParallax>();
 				secondItem.firstItem = this;
 

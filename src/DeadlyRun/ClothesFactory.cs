@@ -38,9 +38,8 @@ namespace DeadlyRun
       
       // GetComponentsInChildren includes the root Cloth, so every piece gets the config's cloth
       // type.
-      var clothes = cloth.GetComponentsInChildren<Cloth>().ToList();
-      foreach (var cl in clothes) {
-        cl.data.clothType = data.clothType;
+      foreach (var piece in cloth.GetComponentsInChildren<Cloth>()) {
+        piece.data.clothType = data.clothType;
       }
 
       cloth.data = data;

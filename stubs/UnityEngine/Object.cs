@@ -36,11 +36,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
         public static Object Instantiate(Object original) => Engine.Clone(original, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var clone = (T)Engine.Clone(original, null, c => { c.transform.position = position; c.transform.rotation = rotation; });
-            return clone;
-        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            (T)Engine.Clone(original, null, c => { c.transform.position = position; c.transform.rotation = rotation; });
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();

@@ -90,7 +90,7 @@ namespace DeadlyRun.Controllers {
 
             var image = backroundButton.GetComponent<Image>();
             backroundButton.transform.SetParent(backParentGameObject.transform, false);
-            var window = (Window)Instantiate(prefab);
+            var window = Instantiate(prefab);
             if (fade) {
                 // Fades the background to half-transparent black over 0.3 seconds.
                 image.DOColor(new Color(0, 0, 0, 0.5f), 0.3f);

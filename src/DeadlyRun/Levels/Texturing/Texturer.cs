@@ -126,17 +126,13 @@ namespace DeadlyRun.Levels.Texturing
 
             foreach (var edge in VerticalMerge(blocks, Direction.Left))
             {
-                var center = edge.Center;
-                
                 // Width 0 keeps the native width, and height follows the edge length.
-                InsertSprite("Left", textures.Left, left, center, 0, edge.Size);
+                InsertSprite("Left", textures.Left, left, edge.Center, 0, edge.Size);
             }
 
             foreach (var edge in VerticalMerge(blocks, Direction.Right))
             {
-                var center = edge.Center;
-
-                InsertSprite("Right", textures.Right, right, center, 0, edge.Size);
+                InsertSprite("Right", textures.Right, right, edge.Center, 0, edge.Size);
             }
         }
 

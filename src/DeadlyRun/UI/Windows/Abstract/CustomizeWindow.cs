@@ -225,7 +225,6 @@ namespace DeadlyRun.UI.Windows.Abstract
         public void OnEquipClicked()
         {
             HideBottomPanel();
-            var clothData = selected.Cloth;
             analyticsAction = Analytics.CustomizeWindowAction.FitClothes;
             WearSelectedAndHide();
         }

@@ -149,11 +149,10 @@ namespace DeadlyRun.UI.Windows.Abstract
             // weapons are drawn and the last one is for the extra slot.
             for (var i = 0; i <= activeSlots; i++)
             {
-                // The integer Range excludes its maximum, so id is a valid index. An empty weapon
+                // The integer Range excludes its maximum, so the index is valid. An empty weapon
                 // list still fails when indexed.
-                var id = UnityEngine.Random.Range(0, availableWeapons.Count);
-                var rndWeapon = availableWeapons[id];
-                chosen.Add(rndWeapon);
+                var index = UnityEngine.Random.Range(0, availableWeapons.Count);
+                chosen.Add(availableWeapons[index]);
             }
         }
 
