@@ -13,7 +13,7 @@ namespace DeadlyRun.Tests
 {
     public class LevelObjectTests : RacerTest
     {
-        private static SpriteRenderer Part(SlidingObstacleDitch ditch, string field)
+        private static SpriteRenderer AddPart(SlidingObstacleDitch ditch, string field)
         {
             var part = new GameObject(field).AddComponent<SpriteRenderer>();
             part.sprite = Sprite.Create(new Texture2D(144, 10), new Rect(0, 0, 144, 10), Vector2.zero);
@@ -27,7 +27,7 @@ namespace DeadlyRun.Tests
         {
             Levels();
             HeatmapEvent.Sent.Clear();
-            var scene = Level(3.3f);
+            var scene = StartRace(3.3f);
             var player = scene.LocalPlayer;
             var body = new GameObject("Body", typeof(BoxCollider2D));
             body.transform.SetParent(player.transform);
@@ -58,9 +58,9 @@ namespace DeadlyRun.Tests
         public void A_sliding_obstacle_lays_itself_out_for_its_width_and_slides_across_and_back()
         {
             var ditch = Make<SlidingObstacleDitch>();
-            var left = Part(ditch, "leftPart");
-            var middle = Part(ditch, "middlePart");
-            Part(ditch, "rightPart").transform.localScale = new Vector3(0.5f, 1, 1);
+            var left = AddPart(ditch, "leftPart");
+            var middle = AddPart(ditch, "middlePart");
+            AddPart(ditch, "rightPart").transform.localScale = new Vector3(0.5f, 1, 1);
             var slider = Make<MovingItem>();
             var obstacle = Set(Set(Make<SlidingObstacle>(), "ditch", ditch), "slider", slider);
             obstacle.Width = 5f;

@@ -76,7 +76,7 @@ public class MenuFlowTests : PlayerTest
     }
 
     /// <summary>Counts its next and back actions; refuses Next while Refuse is set.</summary>
-    private class Screen : Window
+    private class CountingWindow : Window
     {
         public int Nexts, Backs;
         public bool Refuse;
@@ -125,9 +125,9 @@ public class MenuFlowTests : PlayerTest
         Engine.RunSeconds(1.5f);
         Assert.Equal((true, "2"), (waiting, ((Text)Get(friends, "countdown")).text));
 
-        var below = Make<Screen>();
+        var below = Make<CountingWindow>();
         below.Show();
-        var screen = Make<Screen>();
+        var screen = Make<CountingWindow>();
         screen.Show();
         flow.UpdateNextButton("Claim");
         Assert.Equal((false, "Claim"), (friends.gameObject.activeSelf, ((Text)Get(next, "nextText")).text));

@@ -44,7 +44,7 @@ namespace DeadlyRun.Tests
         public void The_levels_racers_prepare_through_the_countdown_then_run_up_to_their_speed_and_dance_when_told()
         {
             Levels();
-            var player = Level(3f).LocalPlayer;
+            var player = StartRace(3f).LocalPlayer;
             Assert.Equal(StateType.PrepareState, State(player));
             Assert.True(Triggered(player, "Prepare"));
             player.Values.Acceleration = 13f;

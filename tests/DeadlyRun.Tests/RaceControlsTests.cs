@@ -25,7 +25,7 @@ namespace DeadlyRun.Tests
         [Fact]
         public void Pressing_the_jump_button_jumps_the_local_player_and_the_button_punches()
         {
-            var scene = Level(3.3f);
+            var scene = StartRace(3.3f);
             var (_, press, art) = JumpButton(scene);
 
             press.OnPointerDown(null);
@@ -38,7 +38,7 @@ namespace DeadlyRun.Tests
         [Fact]
         public void The_jump_button_and_Space_hand_out_commands_once_each_the_latest_only()
         {
-            var scene = Level(0.15f);
+            var scene = StartRace(0.15f);
             Set(scene.LocalPlayer, "commandHandler", null);
             var (input, press, _) = JumpButton(scene);
 
@@ -62,7 +62,7 @@ namespace DeadlyRun.Tests
         [Fact]
         public void Eating_fills_the_stomach_indicator_and_slides_the_run_button_in_whose_click_boosts_and_slides_it_out_while_eating_is_blocked()
         {
-            var scene = Level(3.3f);
+            var scene = StartRace(3.3f);
             var player = scene.LocalPlayer;
             var button = Part<RunButton>(scene.GameUi, "runButton");
             var indicator = Get(scene.GameUi, "stomachIndicator");

@@ -34,7 +34,7 @@ public class RaceHudTests : RacerTest
 
     private class Rocket : MonoBehaviour, ITargetedWeapon { }
 
-    private static GameUIView View() => Level(0.15f).GameUi;
+    private static GameUIView View() => StartRace(0.15f).GameUi;
 
     private static bool Shown(object owner, string part) => (Get(owner, part) as GameObject ?? Part<Component>(owner, part).gameObject).activeSelf;
 

@@ -47,19 +47,19 @@ namespace DeadlyRun.Tests
                 Set(Make<UIBuilder>(), "backgroundButton", Asset<Image>().gameObject.AddComponent<Button>());
             }
             Engine.RegisterScene(0, () => new GameObject("Menu"));
-            for (var i = 1; i < 4; i++) Engine.RegisterScene(i, Level);
+            for (var i = 1; i < 4; i++) Engine.RegisterScene(i, LevelScene);
             return flow;
         }
 
         /// <summary>Starts an offline race from the menu and runs the given seconds.</summary>
-        protected static GameSceneController Level(float seconds)
+        protected static GameSceneController StartRace(float seconds)
         {
             MenuFlowController.Instance.TryToStartRace(false);
             Engine.RunSeconds(seconds);
             return GameSceneController.Instance;
         }
 
-        private static void Level()
+        private static void LevelScene()
         {
             foreach (var parent in new[] { "ModalWindows", "PopUpWindows", "PauseBack", "ErrorCanvas" }) new GameObject(parent);
             var view = Make<GameUIView>();
