@@ -3,7 +3,6 @@ using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.States;
 using DeadlyRun.UI.Game;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 public class HeatmapCollector : MonoBehaviour
 {

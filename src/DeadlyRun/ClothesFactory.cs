@@ -1,4 +1,3 @@
-using System.Linq;
 using DeadlyRun.Configs;
 using DeadlyRun.Game.Players;
 using UnityEngine;
